@@ -1,0 +1,7 @@
+#region NameSpaces
+using BaseDevice;
+#endregion
+
+namespace BaseDevice
+{
+}

@@ -1,0 +1,7 @@
+namespace wPDF
+{
+	/// <summary>
+	/// Receives the ConfigPDF dialog instance.
+	/// </summary>
+	public delegate void PDFDialogEventHandler(object Sender, ConfigPDF Dialog);
+}

@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace wPDF
+{
+	[Description("Activate thumbnails")]
+	public enum eThumbnails
+	{
+		None,
+		Color,
+		Monochrome
+	}
+}
