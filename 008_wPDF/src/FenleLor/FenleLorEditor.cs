@@ -48,7 +48,16 @@ namespace FenleLor
         wpIsFootnote,                           //  = 3,
         wpIsLoadedBody,                         //  = 4,
         wpIsDeleted,                            //  = 5,
-        wpIsOwnerSelected                       //  = 6
+        wpIsOwnerSelected,                      //  = 6
+        dbkBMP,                                 //  = 7,
+        dbkEMF,                                 //  = 8,
+        dbkGIF,                                 //  = 9,
+        dbkICO,                                 //  = 10,
+        dbkJPG,                                 //  = 11,
+        dbkPNG,                                 //  = 12,
+        dbkEMBED_BMP,                           //  = 13,
+        dbkWMF,                                 //  = 14,
+        dbkTIFF                                 //  = 15
     };
     #endregion
     #region public enum DataBlockRange

@@ -1,10 +1,9 @@
 using System;
-using System.Windows;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace pribeTor
+namespace wPDF
 {
 	/// <summary>
 	/// Zusammenfassung für ConfigPDF.

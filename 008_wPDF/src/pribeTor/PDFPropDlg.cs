@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace pribeTor
+namespace wPDF
 {
 	/// <summary>
 	/// Guarantees that all dialogs properties are correct handled when a dialog instance is displayed.

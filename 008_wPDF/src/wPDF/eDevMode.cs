@@ -54,6 +54,12 @@ namespace wPDF
 		AlwaysHighResPDF = 0x400,
 
 		[Description("Never increase resolution\tof PDF canvas (Default=AUTO)")]
-		NeverHighResPDF = 0x800
+		NeverHighResPDF = 0x800,
+
+		[Description("Drawing mode")]
+		DrawingMode = 0x1000,
+
+		[Description("All options")]
+		All = 0x1FFF
 	}
 }

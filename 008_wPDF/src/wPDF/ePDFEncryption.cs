@@ -35,6 +35,9 @@ namespace wPDF
 		/// This needs EnablePrinting and High128bit as well.
 		/// </summary>
 		[Description("Only low res printing (with EnablePrinting and 128 bit)")]
-		LowQualityPrintOnly = 0x20
+		LowQualityPrintOnly = 0x20,
+
+		[Description("Revert permission flags")]
+		SecRevertFlags = 0x40
 	}
 }

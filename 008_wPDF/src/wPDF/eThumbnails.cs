@@ -7,6 +7,7 @@ namespace wPDF
 	{
 		None,
 		Color,
-		Monochrome
+		Monochrome,
+		ThumbNail = Color
 	}
 }

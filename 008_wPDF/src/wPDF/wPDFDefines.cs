@@ -86,5 +86,30 @@ namespace wPDF
 			OnGetText         = 0x6               // for MergeFields
 		};
 
+		/// <summary>
+		/// Command IDs passed to ExecCommand.
+		/// </summary>
+		internal enum eCommands 
+		{
+			GetInputPageCount  = 0x1,
+			GetInputPageSize   = 0x2,
+			MetafileEscape     = 0x3,
+			EmbedData          = 0x4,
+			GetMemoryPDFSize   = 0x5,
+			GetMemoryPDFResult = 0x6
+		};
+
+		/// <summary>
+		/// Comment codes WPWriteComment puts into the page metafile.
+		/// </summary>
+		internal enum eEscapes 
+		{
+			HyperLink          = 0x1,
+			Bookmark           = 0x2,
+			OutlineChild       = 0x3,
+			OutlineParent      = 0x4,
+			OutlineEntry       = 0x5
+		};
+
 	};		
 }

@@ -570,18 +570,6 @@ using System.Runtime.InteropServices;
 
 
 
-	public class PDFOpenException : Exception
-	{
-		public PDFOpenException(string text):base(text) 
-		{}
-	}
-	
-	public class PDFNoPageException : Exception
-	{
-		public PDFNoPageException(string text):base(text)
-		{}
-	}
-	
 	public class PDFFileInUseException : Exception
 	{
 		public PDFFileInUseException(string text):base(text)
