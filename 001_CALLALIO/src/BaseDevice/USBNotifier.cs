@@ -1,6 +1,5 @@
 using System;
 using LibUsbDotNet.DeviceNotify;
-using LibUsbDotNet;
 
 namespace BaseDevice
 {

@@ -1,10 +1,6 @@
 using System;
 using System.IO.Ports;
-using LibUsbDotNet;
-using LibUsbDotNet.Main;
 using System.Linq;
-using LibUsbDotNet.DeviceNotify;
-using LibUsbDotNet.Info;
 
 
 namespace CALLALIO.Device.Interface.Communications
