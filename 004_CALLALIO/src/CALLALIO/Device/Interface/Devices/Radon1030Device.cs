@@ -5,7 +5,6 @@ using System.Threading;
 using System.IO;
 using System.Xml.Serialization;
 
-using CALLALIO.Device.Interface.Commands;
 using CALLALIO.Device.Interface.Common;
 using CALLALIO.Device.Interface.Communications;
 using CALLALIO.Device.Interface.Devices;
@@ -68,6 +67,29 @@ namespace CALLALIO.Device.Interface.Devices
         {
             // Always null; this device gives no description.
             get { return null; }
+        }
+
+        public string Name
+        {
+            get { return DeviceName; }
+        }
+
+        public string Id
+        {
+            get { return "1030"; }
+        }
+
+        public System.Drawing.Image Image
+        {
+            // No picture of this device.
+            get { return null; }
+        }
+
+        public DeviceVersionList DeviceVersions
+        {
+            // Read from the unit on every get; the versions are the device's, so a set is ignored.
+            get { return GetDetailedVersions(); }
+            set { }
         }
 
         #endregion
@@ -195,7 +217,7 @@ namespace CALLALIO.Device.Interface.Devices
         /// id against.
         /// </summary>
         public Radon1030Device()
-            :base(eProtocol.eProtocolV5, "1030")
+            :base(eProtocol.Five, "1030")
         { 
             
         }
