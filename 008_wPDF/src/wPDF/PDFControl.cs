@@ -33,6 +33,8 @@ namespace wPDF
         private IntPtr          aReference			= new IntPtr(0);            // reference device to use  for font metrics
         private Graphics        aCanvas				= null;                     // Graphics object to draw on
         private Metafile        aMetafile			= null;                     // Metafile used for aCanvas
+        private Bitmap          aPageBitmap			= null;                     // Bitmap used for aCanvas under Mono
+        private static readonly bool RunsOnMono = Type.GetType("Mono.Runtime") != null;
         private IntPtr          RefCanvasHDC		= new IntPtr(0);		// our own canvas if none provided		
         private bool            aCanvasUsed			= false;                // was the aCanvas accessed
         private string          FCurrentFile;                               // target file of the open PDF
@@ -1217,9 +1219,23 @@ namespace wPDF
         /// </summary>
         public void CloseCanvas()
         {
+            if (page_is_open && aCanvasUsed && (aCanvas != null) && (aPageBitmap != null))
+            {
+                // Under Mono the page bitmap goes to the engine as JPEG, the way DrawImage passes
+                // JPEG images.
+                aCanvas.Flush();
+                aCanvas.Dispose();
+                aCanvas = null;
+                MemoryStream ms = new MemoryStream();
+                aPageBitmap.Save(ms, ImageFormat.Jpeg);
+                wPDFWrap.DrawJPEG(pdf_env, 0, 0, PageRect.Width, PageRect.Height, aPageBitmap.Width, aPageBitmap.Height, ms.GetBuffer(), (int)ms.Length);
+                aCanvasUsed = false;
+                aPageBitmap.Dispose();
+                aPageBitmap = null;
+            }
             // The metafile is played into the page only when Canvas was touched; otherwise the
             // empty canvas and metafile are just released.
-            if (page_is_open && aCanvasUsed && (aCanvas != null))
+            else if (page_is_open && aCanvasUsed && (aCanvas != null))
             {
                 // The resolution must be read before the Graphics object is disposed, and the
                 // Graphics must be disposed before the metafile handle can be taken, because the
@@ -1255,6 +1271,11 @@ namespace wPDF
                 {
                     aMetafile.Dispose();
                     aMetafile = null;
+                }
+                if (aPageBitmap != null)
+                {
+                    aPageBitmap.Dispose();
+                    aPageBitmap = null;
                 }
             }
         }
@@ -2242,11 +2263,23 @@ namespace wPDF
 		#region Engine intialization
 		private void NeedGraphic()
 		{
-			if (aMetafile==null)
+			if (aMetafile==null && aPageBitmap==null)
 			{
-				//we must pass a pixel extent image here !
-				aMetafile = new Metafile(Reference, PageRect, MetafileFrameUnit.Pixel, EmfType.EmfOnly,  "Created by wPDF for .NET - www.component-home.example");
-				aCanvas = Graphics.FromImage(aMetafile);
+				if (RunsOnMono)
+				{
+					// A metafile canvas records nothing under Mono, so the page is drawn on a
+					// bitmap of twice the page size in pt and handed to the engine as JPEG.
+					aPageBitmap = new Bitmap(PageRect.Width * 2, PageRect.Height * 2);
+					aPageBitmap.SetResolution(96, 96);
+					aCanvas = Graphics.FromImage(aPageBitmap);
+					aCanvas.ScaleTransform(2, 2);
+				}
+				else
+				{
+					//we must pass a pixel extent image here !
+					aMetafile = new Metafile(Reference, PageRect, MetafileFrameUnit.Pixel, EmfType.EmfOnly,  "Created by wPDF for .NET - www.component-home.example");
+					aCanvas = Graphics.FromImage(aMetafile);
+				}
 				// The canvas is cleared to white and marked as used, so even an untouched page
 				// canvas gets played into the page.
 				aCanvas.Clear(Color.White);
@@ -2264,6 +2297,11 @@ namespace wPDF
             {
                 aMetafile.Dispose();
                 aMetafile = null;
+            }
+            if (aPageBitmap != null)
+            {
+                aPageBitmap.Dispose();
+                aPageBitmap = null;
             }
             aCanvasUsed = false;
         }
