@@ -133,7 +133,7 @@ namespace GalteTia.Device.Interface.Devices
                     bRet = BuildPacket((byte)0, (byte)0,
                         (byte)DeviceInfo.ID, (byte)0,
                         cmdGetDeviceInfo, bExtra);
-                    bCmd = SendReceive(bRet, out uiRetCount);
+                    bCmd = SendReceive(bRet, ref uiRetCount);
                     // A reply needs at least 38 bytes. Below that nothing in Info changes and
                     // NotSuccessful is returned.
                     if (uiRetCount >= 38)
@@ -231,7 +231,7 @@ namespace GalteTia.Device.Interface.Devices
                 {
                     BEGIN_TIMING();
                     bPacket = BuildPacket(0, 0, (byte)this.DeviceInfo.ID, 0x00, cmdGetStatus, bExtra);
-                    bCmd = SendReceive(bPacket, out uiRetCount);
+                    bCmd = SendReceive(bPacket, ref uiRetCount);
                     // The status word is taken from bytes 4 to 7, which needs at least 10 bytes.
                     if (bCmd.Length >= 10)
                     {
@@ -278,7 +278,7 @@ namespace GalteTia.Device.Interface.Devices
                     {
                         byte[] bPacket = new byte[] { };
                         uint uiReturnCount = 0;
-                        bPacket = SendReceive(OneDWaterTankDevice.cmd1DSCheckPCEComm, out uiReturnCount);
+                        bPacket = SendReceive(OneDWaterTankDevice.cmd1DSCheckPCEComm, ref uiReturnCount);
 
                         //  The status is located at byte 3 after the header from 1DS Device
                         if (bPacket.Length > 0x04)
@@ -488,7 +488,7 @@ namespace GalteTia.Device.Interface.Devices
                 if (this.IsConnected)
                 {
                     BEGIN_TIMING();
-                    bCmd = this.SendReceive(cmd1DSCalibrate2, out uiRetCount);
+                    bCmd = this.SendReceive(cmd1DSCalibrate2, ref uiRetCount);
                     END_TIMING("Calibrate");
                 }
             }
@@ -513,7 +513,7 @@ namespace GalteTia.Device.Interface.Devices
                 if (this.IsConnected)
                 {
                     BEGIN_TIMING();
-                    bCmd = this.SendReceive(cmd1DSFindWaterLevel2, out uiRetCount);
+                    bCmd = this.SendReceive(cmd1DSFindWaterLevel2, ref uiRetCount);
                     END_TIMING("FindWaterLevel");
                 }
                 //  The status is located at byte 3 after the header from 1DS Device
@@ -575,7 +575,7 @@ namespace GalteTia.Device.Interface.Devices
                         bExtra[4] = m_bc.byte4;
                         // The payload is one mode byte followed by the big-endian duration.
                         bCmd = BuildPacket(5, 0, (byte)this.DeviceInfo.ID, 0, cmd1DSStartMeasuring2, bExtra);
-                        bPacket = SendReceive(bCmd, out uiRetCount);
+                        bPacket = SendReceive(bCmd, ref uiRetCount);
                         END_TIMING("StartMeasuring(duration)");
                     }
                 }
@@ -602,7 +602,7 @@ namespace GalteTia.Device.Interface.Devices
                 if (this.IsConnected)
                 {
                     bCmd = BuildPacket(0, 0, (byte)DeviceInfo.ID, 0, cmd1DSUpdatePCESensors, bExtra);
-                    bPacket = SendReceive(bCmd, out uiReturnCount);
+                    bPacket = SendReceive(bCmd, ref uiReturnCount);
                 }
             }
             //  The status is located at byte 3 after the header from 1DS Device
@@ -633,7 +633,7 @@ namespace GalteTia.Device.Interface.Devices
                     uint uiUpdateCnt = 0;
                     // Send Update
                     bPacket = BuildPacket(0, 0, (byte)this.DeviceInfo.ID, 0x00, cmd1DSSendUpdate, bExtra);
-                    bReceived = SendReceive(bPacket, out uiRcvCnt);
+                    bReceived = SendReceive(bPacket, ref uiRcvCnt);
                     if (bReceived.Length >= 100)
                     {
                         // This variant continues sequence numbers from ScanReadings only, since it
@@ -718,7 +718,7 @@ namespace GalteTia.Device.Interface.Devices
                     else
                     {
                         bPacket = BuildPacket(0, 0, (byte)this.DeviceInfo.ID, 0x00, cmd1DSSendUpdate, bExtra);
-                        bReceived = SendReceive(bPacket, out uiRcvCnt);
+                        bReceived = SendReceive(bPacket, ref uiRcvCnt);
                     }
                     // A reply of 100 bytes or more counts as data. A shorter reply that still has
                     // more than a header and CRC is treated as a broken update and throws. A bare
@@ -929,7 +929,7 @@ namespace GalteTia.Device.Interface.Devices
                 {
                     byte[] bReceived = new byte[] { };
                     uint uiRcvCnt = 0;
-                    bReceived = SendReceive(cmd1DSGetPosition2, out uiRcvCnt);
+                    bReceived = SendReceive(cmd1DSGetPosition2, ref uiRcvCnt);
                     if (bReceived.Length >= 22)
                     {
                         oPosition.Copy(bReceived, true);
@@ -954,7 +954,7 @@ namespace GalteTia.Device.Interface.Devices
                 {
                     byte[] bReceived = new byte[] { };
                     uint uiRcvCnt = 0;
-                    bReceived = SendReceive(cmd1DSGetPosition, out uiRcvCnt);
+                    bReceived = SendReceive(cmd1DSGetPosition, ref uiRcvCnt);
                     if (bReceived.Length >= 8)
                     {
                         m_bc.SetToDefault();
@@ -999,7 +999,7 @@ namespace GalteTia.Device.Interface.Devices
                     bExtra[2] = m_bc.byte2;
                     bExtra[3] = m_bc.byte1;
                     bCmd = BuildPacket(4, (byte)PC_DEST, (byte)this.DeviceInfo.ID, (byte)0x00, cmd1DSMove2, bExtra);
-                    bPacket = this.SendReceive(bCmd, out uiRetCount);
+                    bPacket = this.SendReceive(bCmd, ref uiRetCount);
                     END_TIMING("Move");
                     if (bPacket.Length > 0x04)
                     {
@@ -1024,7 +1024,7 @@ namespace GalteTia.Device.Interface.Devices
                 if (this.IsConnected)
                 {
                     BEGIN_TIMING();
-                    bCmd = this.SendReceive(cmd1DSStop, out uiRetCount);
+                    bCmd = this.SendReceive(cmd1DSStop, ref uiRetCount);
                     END_TIMING("Stop");
                     //  The status is located at byte 3 after the header from 1DS Device
                     if (bCmd.Length > 0x04)
@@ -1050,7 +1050,7 @@ namespace GalteTia.Device.Interface.Devices
                 if (this.IsConnected)
                 {
                     BEGIN_TIMING();
-                    bCmd = this.SendReceive(cmd1DSStopMeasuring, out uiRetCount);
+                    bCmd = this.SendReceive(cmd1DSStopMeasuring, ref uiRetCount);
                     END_TIMING("StopMeasuring");
                     //  The status is located at byte 3 after the header from 1DS Device
                     if (bCmd.Length > 0x04)
@@ -1082,7 +1082,7 @@ namespace GalteTia.Device.Interface.Devices
                     bExtra[0] = m_bc.byte1;
                     bExtra[1] = m_bc.byte2;
                     bPacket = BuildPacket((byte)(0x02), (byte)PC_DEST, (byte)this.DeviceInfo.ID, (byte)0x00, cmd1DSSetUpdatePeriod, bExtra);
-                    bCmd = SendReceive(bPacket, out uiRetCount);
+                    bCmd = SendReceive(bPacket, ref uiRetCount);
                 }
             }
             //  The status is located at byte 3 after the header from 1DS Device
@@ -1122,7 +1122,7 @@ namespace GalteTia.Device.Interface.Devices
 
                     bPacket = BuildPacket(4, (byte)PC_DEST, (byte)this.DeviceInfo.ID,
                         (byte)0x00, cmd1DSSetSpeed2, bExtra);
-                    bCmd = SendReceive(bPacket, out uiRetCount);
+                    bCmd = SendReceive(bPacket, ref uiRetCount);
 
                     //  The status is located at byte 3 after the header from 1DS Device
                     if (bCmd.Length > 0x04)
@@ -1171,7 +1171,7 @@ namespace GalteTia.Device.Interface.Devices
                     byte[] bCmd;
                     uint uiRetCount = 0;
                     bCmd = BuildPacket(2, (byte)0, (byte)this.DeviceInfo.ID, (byte)0X00, cmdGetDetectorOffset, bExtra);
-                    bRestCmd = SendReceive(bCmd, out uiRetCount);
+                    bRestCmd = SendReceive(bCmd, ref uiRetCount);
                     END_TIMING("GetDetectorOffset");
                     // At least 7 bytes are required so the four payload bytes at FRAME_DATA_POS
                     // can be read. Otherwise 0 is returned, which looks the same as a real zero
@@ -1215,7 +1215,7 @@ namespace GalteTia.Device.Interface.Devices
                     bExtra[3] = m_bc.byte4;
 
                     bCmd = BuildPacket(4, (byte)0, (byte)this.DeviceInfo.ID, (byte)0X00, cmdSetDetectorOffset, bExtra);
-                    bRestCmd = SendReceive(bCmd, out uiRetCount);
+                    bRestCmd = SendReceive(bCmd, ref uiRetCount);
                     END_TIMING("SetDetectorOffset");
                     //  The status is located at byte 3 after the header from 1DS Device
                     if (bRestCmd.Length > 4)

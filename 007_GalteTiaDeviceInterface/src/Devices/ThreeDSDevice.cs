@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.ComponentModel;
-using GalteTia.Device.Interface.Execution;
 using GalteTia.Device.Interface.Common;
 
-using FTD2XX_NET;
+using FTDIDeviceType = FTD2XX_NET.FTDI.FT_DEVICE;
 
 namespace GalteTia.Device.Interface.Devices
 {

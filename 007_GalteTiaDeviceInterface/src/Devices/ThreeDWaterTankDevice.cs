@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using GalteTia.Device.Interface.Common;
 using GalteTia.Device.Interface.Communications;
-using GalteTia.Device.Interface.Engine;
 using GalteTia.Device.Interface.Properties;
 
 using System.ComponentModel;
@@ -403,7 +402,7 @@ namespace GalteTia.Device.Interface.Devices
             // all of them. A null or non-3DS position adds nothing and passes.
             ThreeDSInvalidPositionException tdsipe = new ThreeDSInvalidPositionException();
             decimal maxDepth = ThreeDSPosition.Boundary.MaximumDepth;
-            double maxAngle = ThreeDSPosition.Boundary.MaximumAngle;
+            double maxAngle = (double)ThreeDSPosition.Boundary.MaximumAngle;
             // The allowed radius grows by twice the detector X offset. For example, a 1.5 cm
             // offset adds 3 cm to the limit.
             decimal maxDiameter = ThreeDSPosition.Boundary.MaximumDiameter + (Math.Abs(ThreeDSPosition.Offset.DetectorOffsetX_cm) * 2);
