@@ -182,11 +182,10 @@ namespace GalteTia.Device.Interface.Communications
                         break;
 
                     // Port.Read may return fewer than Length bytes, so data is appended at Index
-                    // and the state repeats until Index reaches Length. The whole request is
-                    // passed again each time, so a later read may overshoot Length; the result is
-                    // trimmed to Index, not Length.
+                    // and the state repeats until Index reaches Length, each time asking only for
+                    // the bytes still missing.
                     case GalteTia.Device.Interface.Common.States.FrameAquire:
-                        DataRead = Port.Read(aBuffer, Length);
+                        DataRead = Port.Read(aBuffer, Length - Index);
                         if (Port.Status == ReadStatus.NoError)
                         {
                             Buffer.BlockCopy(aBuffer, 0, Return_Buffer, Index, DataRead);

@@ -440,8 +440,8 @@ namespace GalteTia.Device.Interface.Devices
                 i4.SetToDefault();
                 i4.byte1 = InData[17];
                 i4.byte2 = InData[16];
-                i4.byte1 = InData[15];
-                i4.byte2 = InData[14];
+                i4.byte3 = InData[15];
+                i4.byte4 = InData[14];
                 m_iChannel0NumberOfBuckets = i4.int1;
 
                 i4.SetToDefault();

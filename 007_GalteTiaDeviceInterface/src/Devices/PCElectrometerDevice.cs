@@ -553,10 +553,12 @@ namespace GalteTia.Device.Interface.Devices
                             U_TIME = U_TIME_80;
                         }
 
-                        UInt16 Onebits = (UInt16)Math.Pow((double)2, (double)30);
-                        UInt16 TwoBits = (UInt16)Math.Pow((double)2, (double)31);
-                        bool BootRunning = (DeviceInfo.PredefinedErrorStatusBits & Onebits) == 1 ? true : false;
-                        bool AppRunning = (DeviceInfo.PredefinedErrorStatusBits & TwoBits) == 1 ? true : false;
+                        // Bits 30 and 31 of the big-endian status word (bytes 24-27) are bits 14
+                        // and 15 of its upper half, ApplicationSpecificErrorStatusBits.
+                        UInt16 Onebits = (UInt16)Math.Pow((double)2, (double)14);
+                        UInt16 TwoBits = (UInt16)Math.Pow((double)2, (double)15);
+                        bool BootRunning = (DeviceInfo.ApplicationSpecificErrorStatusBits & Onebits) != 0 ? true : false;
+                        bool AppRunning = (DeviceInfo.ApplicationSpecificErrorStatusBits & TwoBits) != 0 ? true : false;
 
                         fwAppRunning = false;
                         fwBootRunning = false;

@@ -980,6 +980,7 @@ namespace GalteTia.Device.Interface.Devices
                 {
                     for (int iDevIndex = 0; iDevIndex < USBCommFTDIPort.ftdiDeviceList.Length; iDevIndex++)
                     {
+                        fTDIDevice = new ConnectedFTDIDevice();
                         fTDIDevice.Description = USBCommFTDIPort.ftdiDeviceList[iDevIndex].Description;
                         fTDIDevice.Flags = USBCommFTDIPort.ftdiDeviceList[iDevIndex].Flags;
                         fTDIDevice.ftHandle = USBCommFTDIPort.ftdiDeviceList[iDevIndex].ftHandle;
