@@ -2,9 +2,10 @@
 //
 // Each *.txt file in FTDI.SimulatedDevicesFolder is one attached device; adding or removing a
 // file plugs or unplugs it. The file is plain text: blank lines and lines starting with '#' are
-// skipped, every other line is "key: value". The "type" key names the class that answers for
-// the device: a SimulatedDevice subclass in namespace FTD2XX_NET of this assembly (for example
-// "type: Radon1030Monitor"). A file without a known type is a device that never answers.
+// skipped, every other line is "key: value" (a key may repeat, e.g. one line per record). The
+// "type" key names the class that answers for the device: a SimulatedDevice subclass in
+// namespace FTD2XX_NET of this assembly (for example "type: Radon1030Monitor"). A file without
+// a known type is a device that never answers.
 // Keys every device understands:
 //   description: USB description string (default: the class's DefaultDescription)
 //   serial:      USB serial number (default: the file name without extension)
@@ -29,9 +30,12 @@ namespace FTD2XX_NET
         private DateTime m_FileTime;
 
         /// <summary>
-        /// The "key: value" lines of the file, keys compared without case.
+        /// The "key: value" lines of the file, keys compared without case; a key given on several
+        /// lines holds the last value here and all of them, in order, in AllValues.
         /// </summary>
         protected Dictionary<string, string> Values { get; private set; }
+
+        private List<KeyValuePair<string, string>> m_Lines;
 
         public string FileName { get; private set; }
         public string Description { get; private set; }
@@ -74,6 +78,11 @@ namespace FTD2XX_NET
         {
             string value;
             return Values.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        protected IEnumerable<string> AllValues(string key)
+        {
+            return m_Lines.Where(l => string.Equals(l.Key, key, StringComparison.OrdinalIgnoreCase)).Select(l => l.Value);
         }
 
         #region Used by FTDI
@@ -161,6 +170,7 @@ namespace FTD2XX_NET
                 }
 
                 Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                List<KeyValuePair<string, string>> lines = new List<KeyValuePair<string, string>>();
                 foreach (string line in File.ReadAllLines(fileName))
                 {
                     string text = line.Trim();
@@ -169,7 +179,8 @@ namespace FTD2XX_NET
                     {
                         continue;
                     }
-                    values[text.Substring(0, colon).Trim()] = text.Substring(colon + 1).Trim();
+                    lines.Add(new KeyValuePair<string, string>(text.Substring(0, colon).Trim(), text.Substring(colon + 1).Trim()));
+                    values[lines[lines.Count - 1].Key] = lines[lines.Count - 1].Value;
                 }
 
                 string typeName;
@@ -183,6 +194,7 @@ namespace FTD2XX_NET
                 device.FileName = fileName;
                 device.m_FileTime = fileTime;
                 device.Values = values;
+                device.m_Lines = lines;
                 device.Description = device.Value("description", device.DefaultDescription);
                 device.SerialNumber = device.Value("serial", Path.GetFileNameWithoutExtension(fileName));
                 string location = device.Value("location");

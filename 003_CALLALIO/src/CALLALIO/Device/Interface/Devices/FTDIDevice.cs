@@ -72,13 +72,13 @@ namespace CALLALIO.Device.Interface.Devices
                 commPort.GetDeviceList(FTDIDevInfoNode);
                 foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE node in FTDIDevInfoNode)
                 {
-                    // node.ID packs two 16-bit values: the low half goes in first and the high
-                    // half second. For example, ID 0x04036001 splits into 0x6001 and 0x0403.
+                    // node.ID packs the vendor id in the high half and the product id in the
+                    // low half. For example, ID 0x04036001 is vendor 0x0403, product 0x6001.
                     connectedDevice.Add(new DeviceInfo(   
                                         node.Description, 
                                         node.LocId,
-                                        (UInt16)(node.ID & 0xFFFF),
-                                        (UInt16)((node.ID >> 16) & 0xFFFF), node.SerialNumber));
+                                        (UInt16)((node.ID >> 16) & 0xFFFF),
+                                        (UInt16)(node.ID & 0xFFFF), node.SerialNumber));
                 }
             }
 

@@ -470,6 +470,7 @@ namespace CALLALIO.Device.Interface.Devices
             string RadonControlBootFileName = string.Empty;
             string RadonDetectorBootFileName = string.Empty;
             string RadonDetector2BootFileName = string.Empty;
+            bool blnSuccess = true;
 
             if (m_u32CurrentConnectedDeviceLocation == 0)
             {
@@ -549,6 +550,8 @@ namespace CALLALIO.Device.Interface.Devices
                         {
                             OnUpdateDownloadFirmwareDescEvent("Update Application for Dectector Board 1 success.");
                         }
+                        else
+                            blnSuccess = false;
                     }
                 }
 
@@ -562,6 +565,8 @@ namespace CALLALIO.Device.Interface.Devices
                         {
                             OnUpdateDownloadFirmwareDescEvent("Update Application for Dectector Board 2 success.");
                         }
+                        else
+                            blnSuccess = false;
                     }
                 }
 
@@ -575,6 +580,8 @@ namespace CALLALIO.Device.Interface.Devices
                         {
                             OnUpdateDownloadFirmwareDescEvent("Update Boot block for Dectector Board 1 successful.");
                         }
+                        else
+                            blnSuccess = false;
                     }
                 }
 
@@ -588,6 +595,8 @@ namespace CALLALIO.Device.Interface.Devices
                         {
                             OnUpdateDownloadFirmwareDescEvent("Update Boot block for Dectector Board 2 successful.");
                         }
+                        else
+                            blnSuccess = false;
                     }
                 }
 
@@ -612,6 +621,8 @@ namespace CALLALIO.Device.Interface.Devices
                         {
                             OnUpdateDownloadFirmwareDescEvent("Update Application for Controller Board success.");
                         }
+                        else
+                            blnSuccess = false;
                     }
                 }
 
@@ -625,9 +636,12 @@ namespace CALLALIO.Device.Interface.Devices
                         {
                             OnUpdateDownloadFirmwareDescEvent("Update Boot block for Controller Board successful.");
                         }
+                        else
+                            blnSuccess = false;
                     }
                 }
                 base.CloseDevice();
+                OnUpdateDownloadFirmwareCompleted(blnSuccess);
         }       //UpdateFirmware
 
         /// <summary>
@@ -975,6 +989,16 @@ namespace CALLALIO.Device.Interface.Devices
             if (null != temp)
             {
                 temp(this, new DownloadFirmwareInfoEventArg(strDesc));
+            }
+        }
+
+        protected void OnUpdateDownloadFirmwareCompleted(bool blnSuccess)
+        {
+            DownloadFirmwareCompletedEvent temp = DownloadFirmwareCompletedEventUpd;
+
+            if (null != temp)
+            {
+                temp(this, new DownloadFirmwareCompletedEventArgs(blnSuccess));
             }
         }
 
