@@ -8,8 +8,6 @@ using System.Resources;
 using System.Diagnostics;
 
 using GalteTia.Device.Interface.Devices;
-using GalteTia.Device.Interface.Exceptions;
-using GalteTia.Device.Interface.EventArguments;
 
 using GalteTia.CalibrationSoftware.Library;
 using GalteTia.RadonMonitor.GUI.UserControls;
@@ -22,7 +20,6 @@ using System.Drawing.Printing;
 
 using wPDF;  //wpdf encoding class library
 
-using TeeChart;
 
 
 

@@ -1,7 +1,4 @@
 using GalteTia.CalibrationSoftware.Library;
-using GalteTia.CalibrationSoftware.Library.DBControl;
-using GalteTia.Device.Interfaces;
-using GalteTia.Utilities;
 using System;
 using System.Data;
 using System.Drawing;
@@ -9,13 +6,9 @@ using System.Linq;
 using System.Reflection.Emit;
 using System.Windows.Forms;
 using Telerik.WinControls;
-using Telerik.WinControls.Data;
 using Telerik.WinControls.Enumerations;
-using Telerik.WinControls.Primitives;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.UI.Export;
 using GalteTia.RadonMonitor.GUI.UserControls;
-using RadonMonitor;
 using System.Threading;
 
 
@@ -23,10 +16,8 @@ using System.Threading;
 
 using System.Drawing.Printing;
 using System.IO;
-using Com.GalteTia.Common.Interface;
 using System.Media;
 using System.Data.Common;
-using WPDFLib;
 
 
 

@@ -7,7 +7,6 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.Themes;
 
-using CalibrationSoftware.Library;
 using GalteTia.Device.Interface;
 using GalteTia.Device.Interface.Devices;
 using FTDIDevice;

@@ -330,6 +330,7 @@ namespace GalteTia.RadonMonitor.GUI
                 // This raises when a device is attached or removed, so the device list can be
                 // refreshed without the user pressing the refresh button.
                 m_ftdiNotify.OnCALLALIODeviceNotify += m_ftdiNotify_OnCALLALIODeviceNotify;
+                m_ftdiNotify.StartMonitoring();
 
                 // The form is repainted before the business layer is created, so the window's
                 // contents appear before the slower firmware and device loading runs.

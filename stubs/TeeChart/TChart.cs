@@ -367,7 +367,7 @@ namespace Steema.TeeChart
                 var legend = Series.Where(s => s.ShowInLegend).ToArray();
                 if (Legend.Visible && legend.Length > 0)
                 {
-                    var widths = legend.Select(s => (int)g.MeasureString(s.Title, textFont).Width + LegendBox * 2 + 8).ToArray();
+                    var widths = legend.Select(s => (int)g.MeasureString(s.Title, textFont).Width + LegendBox * 2 + 14).ToArray();
                     var total = widths.Sum();
                     var x = area.X + Math.Max(0, (area.Width - total) / 2);
                     var y = area.Bottom - lineHeight;
@@ -382,7 +382,7 @@ namespace Steema.TeeChart
                                 g.DrawLine(Pens.Black, box.Left + 2, box.Top + 5, box.Left + 4, box.Bottom - 2);
                                 g.DrawLine(Pens.Black, box.Left + 4, box.Bottom - 2, box.Right - 2, box.Top + 2);
                             }
-                            box.Offset(LegendBox + 2, 0);
+                            box.Offset(LegendBox + 4, 0);
                         }
                         using (var brush = new SolidBrush(legend[i].LegendColor))
                         {

@@ -104,14 +104,9 @@ namespace Telerik.WinControls.UI
         {
             AutoSize = true,
             AutoCheck = false,
-            Appearance = Appearance.Button,
-            FlatStyle = FlatStyle.Flat,
-            Margin = new Padding(1),
-            Padding = new Padding(2, 1, 2, 1)
+            Margin = new Padding(4, 3, 4, 1)
         })
         {
-            ((RadioButton)HostControl).FlatAppearance.BorderSize = 0;
-            ((RadioButton)HostControl).FlatAppearance.CheckedBackColor = SystemColors.ControlDark;
         }
 
         public event EventHandler ToggleStateChanged;
