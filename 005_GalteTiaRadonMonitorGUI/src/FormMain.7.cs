@@ -354,11 +354,9 @@ namespace GalteTia.RadonMonitor.GUI {
 
         private void HelpContentsMenuItem_Click(object sender, EventArgs e) {
             try {
-                var currentProcess = new Process();
                 // This is a relative file name, resolved against the process's current directory
-                // when the shell opens the help file.
-                currentProcess.StartInfo.FileName = "Radon Help.chm";
-                currentProcess.Start();
+                // when the help viewer opens the help file.
+                Help.ShowHelp(this, "Radon Help.chm");
             } catch (Exception ex) {
                 var log = new LogError();
                 log.WriteEntry(ex);

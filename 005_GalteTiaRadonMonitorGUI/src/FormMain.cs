@@ -336,6 +336,7 @@ namespace GalteTia.RadonMonitor.GUI
                 // contents appear before the slower firmware and device loading runs.
                 Refresh();
                 m_BusinessLayer = new UILogic();
+                m_BusinessLayer.RaiseOverDueCalibrationEvent += EventOverDueCalibration;
 
                 // Firmware error texts have to be loaded before any device is read, so device
                 // error codes can be turned into messages.

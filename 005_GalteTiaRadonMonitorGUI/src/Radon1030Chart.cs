@@ -66,6 +66,18 @@ namespace GalteTia.RadonMonitor.GUI
 			}
 			
 		}
+
+		/// <summary>
+		/// The plotted radon, temperature, pressure and humidity series and the motion markers, in
+		/// that order, so the values the chart computed can be read back.
+		/// </summary>
+		internal Series[] PlottedSeries
+		{
+			get
+			{
+				return new Series[] { RadonSeries, TemperatureSeries, PressureSeries, HumiditySeries, MotionSeries };
+			}
+		}
 		#endregion
 
 		#region Functions
