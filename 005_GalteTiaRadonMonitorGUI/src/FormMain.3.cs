@@ -128,17 +128,20 @@ namespace GalteTia.RadonMonitor.GUI
                 };
 
 
-                // This finds the preview's toolbar by its control name "toolStrip1". If no control
-                // has that name, the cast yields null and the next line throws.
+                // This finds the preview's toolbar by its control name "toolStrip1". Where the
+                // dialog has no control of that name (Mono), the preview opens with its toolbar as is.
                 var toolStrip1 = (ToolStrip)printPreviewDialog1.Controls["toolStrip1"];
-                var items = toolStrip1.Items;
-                // The print button is hidden so the preview can only be used for viewing. Printing
-                // goes through the separate print command, which checks the gate and shows the
-                // printer dialog.
-                foreach (ToolStripItem item in items.Cast<ToolStripItem>().Where(item => "printToolStripButton" == item.Name.ToString()))
+                if (toolStrip1 != null)
                 {
-                    item.Visible = false;
-                    break;
+                    var items = toolStrip1.Items;
+                    // The print button is hidden so the preview can only be used for viewing. Printing
+                    // goes through the separate print command, which checks the gate and shows the
+                    // printer dialog.
+                    foreach (ToolStripItem item in items.Cast<ToolStripItem>().Where(item => "printToolStripButton" == item.Name.ToString()))
+                    {
+                        item.Visible = false;
+                        break;
+                    }
                 }
 
                 Application.DoEvents();
@@ -224,9 +227,7 @@ namespace GalteTia.RadonMonitor.GUI
                     return;
                 }
 
-                // This sets the print range on the test-results document, not on the customer
-                // report being printed on the next line.
-                m_PrintDocumentTestResults.PrinterSettings.PrintRange = PrintRange.AllPages;
+                m_PrintDocumentCustomerRpt.PrinterSettings.PrintRange = PrintRange.AllPages;
                 m_PrintDocumentCustomerRpt.Print();
             }
             catch (Exception e)
@@ -499,14 +500,11 @@ namespace GalteTia.RadonMonitor.GUI
                 m_fileToPrint = new StreamReader(pathToRawData);
                 printDialog1.Document = m_PrintDocumentTestResults;
 
-                // The reader is opened a second time and replaces the first one, so printing
-                // starts from the top of the file.
-                m_fileToPrint = new StreamReader(pathToRawData);
-
                 if (DialogResult.Cancel == printDialog1.ShowDialog(this))
                 {
-                    // On cancel, the device port is closed. The reader is not closed on this path.
+                    // On cancel, the device port and the reader are closed.
                     m_RadonDevice.ClosePort();
+                    m_fileToPrint.Close();
                     return;
                 }
 
@@ -567,21 +565,26 @@ namespace GalteTia.RadonMonitor.GUI
                     Document = m_PrintDocumentTestResults
                 };
 
+                // Where the dialog has no "toolStrip1" (Mono), the preview opens with its toolbar as is.
                 var toolStrip1 = (ToolStrip)printPreviewDialog1.Controls["toolStrip1"];
-                var items = toolStrip1.Items;
-                foreach (ToolStripItem item in items)
+                if (toolStrip1 != null)
                 {
-                    if ("printToolStripButton" == item.Name)
+                    var items = toolStrip1.Items;
+                    foreach (ToolStripItem item in items)
                     {
-                        item.Visible = false;
-                        break;
+                        if ("printToolStripButton" == item.Name)
+                        {
+                            item.Visible = false;
+                            break;
+                        }
                     }
                 }
 
                 Application.DoEvents();
 
-                if (DialogResult.Cancel == printPreviewDialog1.ShowDialog(this))
-                    return;
+                // The reader is closed once the preview is dismissed, so the file can be saved again.
+                printPreviewDialog1.ShowDialog(this);
+                m_fileToPrint.Close();
             }
             catch (Exception e)
             {

@@ -99,11 +99,11 @@ namespace GalteTia.RadonMonitor.GUI
                 // next page's call.
                 nextIndex++;
             }
-            // This exits on the instance flag, not on itemsRemainingBool, so the averages line and
-            // the state reset below only run once that field is false.
-            if (mRemainingLineItemsTest1)
+            // While rows are left for a later page, the averages line and the state reset below
+            // wait for the last page.
+            if (itemsRemainingBool)
             {
-                mRemainingLineItemsTest1 = true;
+                itemsRemainingBool = true;
                 mNextPageNumber = 4;
                 pe.HasMorePages = true;
                 return;
@@ -141,10 +141,10 @@ namespace GalteTia.RadonMonitor.GUI
 
             // This resets the table state so a later print run starts from the first measurement
             // again. The page after the table is always page 4, whichever path is taken.
-            mNextIndextoPrintTest1 = 0;
-            mRemainingLineItemsTest1 = false;
-            mNextIndextoPrintTest1 = 0;
-            mRemaingItemsToPrintTest1 = 0;
+            nextIndex = 0;
+            itemsRemainingBool = false;
+            nextIndex = 0;
+            itemsRemaining = 0;
             mNextPageNumber = 4;
             pe.HasMorePages = true;
         }

@@ -440,6 +440,7 @@ namespace GalteTia.RadonMonitor.GUI
             this.CustomerInfoTest1.Name = "CustomerInfoTest1";
             this.CustomerInfoTest1.Size = new System.Drawing.Size(660, 400);
             this.CustomerInfoTest1.TabIndex = 0;
+            this.CustomerInfoTest1.AddPictureButton.Click += new System.EventHandler(this.EventAddPicture);
             // 
             // m_viewPageTest1Chart
             // 
@@ -460,6 +461,7 @@ namespace GalteTia.RadonMonitor.GUI
             this.CustomerInfoTest2.Name = "CustomerInfoTest2";
             this.CustomerInfoTest2.Size = new System.Drawing.Size(660, 400);
             this.CustomerInfoTest2.TabIndex = 0;
+            this.CustomerInfoTest2.AddPictureButton.Click += new System.EventHandler(this.EventAddPicture);
             // 
             // m_viewPageTest2Chart
             // 

@@ -64,6 +64,7 @@ namespace GalteTia.RadonMonitor.GUI.UserControls
             this.MitigationWorkingCheckBox = new System.Windows.Forms.CheckBox();
             this.PicturesGroupBox = new System.Windows.Forms.GroupBox();
             this.PicturePanel = new System.Windows.Forms.FlowLayoutPanel();
+            this.AddPictureButton = new System.Windows.Forms.Button();
             this.BillingGroupBox.SuspendLayout();
             this.BillingTableLayoutPanel.SuspendLayout();
             this.SiteGroupBox.SuspendLayout();
@@ -379,6 +380,7 @@ namespace GalteTia.RadonMonitor.GUI.UserControls
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.PicturesGroupBox.Controls.Add(this.PicturePanel);
+            this.PicturesGroupBox.Controls.Add(this.AddPictureButton);
             this.PicturesGroupBox.Location = new System.Drawing.Point(3, 255);
             this.PicturesGroupBox.Name = "PicturesGroupBox";
             this.PicturesGroupBox.Size = new System.Drawing.Size(650, 140);
@@ -394,6 +396,15 @@ namespace GalteTia.RadonMonitor.GUI.UserControls
             this.PicturePanel.Name = "PicturePanel";
             this.PicturePanel.Size = new System.Drawing.Size(644, 121);
             this.PicturePanel.TabIndex = 0;
+            // 
+            // AddPictureButton
+            // 
+            this.AddPictureButton.Dock = System.Windows.Forms.DockStyle.Right;
+            this.AddPictureButton.Name = "AddPictureButton";
+            this.AddPictureButton.Size = new System.Drawing.Size(90, 121);
+            this.AddPictureButton.TabIndex = 1;
+            this.AddPictureButton.Text = "Add Picture...";
+            this.AddPictureButton.UseVisualStyleBackColor = true;
             // 
             // CustomerInfo
             // 
@@ -455,5 +466,6 @@ namespace GalteTia.RadonMonitor.GUI.UserControls
         public System.Windows.Forms.CheckBox MitigationWorkingCheckBox;
         private System.Windows.Forms.GroupBox PicturesGroupBox;
         public System.Windows.Forms.FlowLayoutPanel PicturePanel;
+        public System.Windows.Forms.Button AddPictureButton;
     }
 }
