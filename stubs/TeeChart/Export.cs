@@ -49,7 +49,7 @@ namespace Steema.TeeChart.Export
         public int Height { get; set; }
 
         /// <summary>The chart drawn on a new bitmap of the export size.</summary>
-        public Bitmap Bitmap()
+        internal Bitmap Bitmap()
         {
             var width = Width > 0 ? Width : chart.Width;
             var height = Height > 0 ? Height : chart.Height;
@@ -65,23 +65,13 @@ namespace Steema.TeeChart.Export
         {
         }
 
-        public int Quality { get; set; } = 95;
-
-        public void Save(string fileName)
-        {
-            using (var stream = File.Create(fileName))
-            {
-                Save(stream);
-            }
-        }
-
         public void Save(Stream stream)
         {
             using (var bitmap = Bitmap())
             {
                 var codec = System.Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == ImageFormat.Jpeg.Guid);
                 var parameters = new EncoderParameters(1);
-                parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)Quality);
+                parameters.Param[0] = new EncoderParameter(Encoder.Quality, 95L);
                 bitmap.Save(stream, codec, parameters);
             }
         }

@@ -78,7 +78,7 @@ namespace Steema.TeeChart.Styles
 
         public bool Dark3D { get; set; }
 
-        public bool Visible { get; set; } = true;
+        internal bool Visible { get; set; } = true;
 
         internal void Draw(Graphics g, PointF p)
         {
@@ -167,7 +167,7 @@ namespace Steema.TeeChart.Styles
             return Add(x.ToOADate(), y);
         }
 
-        public int Add(double x, double y)
+        private int Add(double x, double y)
         {
             XValues.Values.Add(x);
             YValues.Values.Add(y);

@@ -45,8 +45,6 @@ namespace Steema.TeeChart
 
         public ChartFont Font { get; } = new ChartFont();
 
-        public bool Visible { get; set; } = true;
-
         public string[] Lines
         {
             get { return lines; }
@@ -115,14 +113,14 @@ namespace Steema.TeeChart
 
         public bool AutomaticMaximum { get; set; } = true;
 
-        public bool AutomaticMinimum { get; set; } = true;
+        internal bool AutomaticMinimum { get; set; } = true;
 
         public void SetMinMax(DateTime minimum, DateTime maximum)
         {
             SetMinMax(minimum.ToOADate(), maximum.ToOADate());
         }
 
-        public void SetMinMax(double minimum, double maximum)
+        private void SetMinMax(double minimum, double maximum)
         {
             Automatic = false;
             Minimum = minimum;
@@ -178,8 +176,6 @@ namespace Steema.TeeChart
         public bool CheckBoxes { get; set; }
 
         public Title Title { get; } = new Title();
-
-        public bool Visible { get; set; } = true;
     }
 
     /// <summary>The chart's background panel and frame.</summary>
@@ -313,7 +309,7 @@ namespace Steema.TeeChart
         public Exports Export { get; }
 
         /// <summary>The chart drawn on a new bitmap of the given size.</summary>
-        public Bitmap Bitmap(int width, int height)
+        internal Bitmap Bitmap(int width, int height)
         {
             var bitmap = new Bitmap(width, height);
             using (var g = Graphics.FromImage(bitmap))
@@ -324,7 +320,7 @@ namespace Steema.TeeChart
         }
 
         /// <summary>Draws the whole chart into the rectangle.</summary>
-        public void Draw(Graphics g, Rectangle bounds)
+        internal void Draw(Graphics g, Rectangle bounds)
         {
             using (var back = new SolidBrush(BackColor))
             {
@@ -349,7 +345,7 @@ namespace Steema.TeeChart
             {
                 // header at the top
                 var header = Header.Text;
-                if (Header.Visible && header.Length > 0)
+                if (header.Length > 0)
                 {
                     using (var font = Header.Font.CreateFont())
                     using (var brush = new SolidBrush(Header.Font.Brush.Color))
@@ -365,7 +361,7 @@ namespace Steema.TeeChart
 
                 // legend along the bottom
                 var legend = Series.Where(s => s.ShowInLegend).ToArray();
-                if (Legend.Visible && legend.Length > 0)
+                if (legend.Length > 0)
                 {
                     var widths = legend.Select(s => (int)g.MeasureString(s.Title, textFont).Width + LegendBox * 2 + 14).ToArray();
                     var total = widths.Sum();

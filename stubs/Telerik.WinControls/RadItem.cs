@@ -84,11 +84,6 @@ namespace Telerik.WinControls
             }
         }
 
-        public void PerformClick()
-        {
-            OnClick(EventArgs.Empty);
-        }
-
         protected virtual void OnClick(EventArgs e)
         {
             if (enabled)
@@ -115,7 +110,7 @@ namespace Telerik.WinControls
         private readonly Control host;
         private readonly RadItem owner;
 
-        public RadItemOwnerCollection(Control host) : this(host, null)
+        internal RadItemOwnerCollection(Control host) : this(host, null)
         {
         }
 

@@ -31,8 +31,6 @@ namespace Telerik.WinControls.UI
 
         public RadItemOwnerCollection Items { get; }
 
-        public string ThemeName { get; set; }
-
         public void BeginInit()
         {
         }
@@ -109,8 +107,6 @@ namespace Telerik.WinControls.UI
         {
         }
 
-        public event EventHandler ToggleStateChanged;
-
         public ToggleState ToggleState
         {
             get { return toggleState; }
@@ -133,7 +129,6 @@ namespace Telerik.WinControls.UI
                         }
                     }
                 }
-                ToggleStateChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -188,8 +183,6 @@ namespace Telerik.WinControls.UI
         }
 
         public RadItemOwnerCollection Items { get; }
-
-        public bool SizingGrip { get; set; }
 
         public void BeginInit()
         {
@@ -254,8 +247,6 @@ namespace Telerik.WinControls.UI
             get { return SelectedTab as RadPageViewPage; }
             set { SelectedTab = value; }
         }
-
-        public string ThemeName { get; set; }
     }
 
     /// <summary>One page of a page view.</summary>
@@ -281,10 +272,6 @@ namespace Telerik.WinControls.UI
     {
         private Form popup;
 
-        public RadDesktopAlert()
-        {
-        }
-
         public RadDesktopAlert(IContainer container)
         {
             container.Add(this);
@@ -294,7 +281,7 @@ namespace Telerik.WinControls.UI
 
         public string ContentText { get; set; }
 
-        public int AutoCloseDelay { get; set; } = 10;
+        private const int AutoCloseDelay = 10;
 
         public void Show()
         {
@@ -315,7 +302,7 @@ namespace Telerik.WinControls.UI
             var area = Screen.PrimaryScreen.WorkingArea;
             popup.Location = new Point(area.Right - popup.Width - 8, area.Bottom - popup.Height - 8);
             content.Click += (sender, e) => Hide();
-            var timer = new Timer { Interval = Math.Max(1, AutoCloseDelay) * 1000 };
+            var timer = new Timer { Interval = AutoCloseDelay * 1000 };
             timer.Tick += (sender, e) => { timer.Stop(); Hide(); };
             popup.FormClosed += (sender, e) => timer.Dispose();
             popup.Show();
