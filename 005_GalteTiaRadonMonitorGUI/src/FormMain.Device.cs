@@ -108,15 +108,17 @@ namespace GalteTia.RadonMonitor.GUI
                 lblCalibrationDateDisplay.Text = m_BusinessLayer.FormatCalibratrionDate(info.CalibrationDate ?? string.Empty);
                 mTestHeader.LocalCalibrationDate = Convert.ToDateTime(lblCalibrationDateDisplay.Text, mOSCulture);
 
+                // Through decimal, so a factor sent as 2.71 shows as 2.71 and not as the float's
+                // nearest double.
                 var factors = info.CalibrationFactors;
                 mCF = new TestResults.CalibrationFactors
                 {
-                    CalibrationFactor1 = factors[0],
-                    CalibrationFactor2 = factors[1],
-                    CalibrationFactor3 = factors[2],
-                    CalibrationFactor4 = factors[3],
-                    CalibrationFactor5 = factors[4],
-                    CalibrationFactor6 = factors[5]
+                    CalibrationFactor1 = (double)(decimal)factors[0],
+                    CalibrationFactor2 = (double)(decimal)factors[1],
+                    CalibrationFactor3 = (double)(decimal)factors[2],
+                    CalibrationFactor4 = (double)(decimal)factors[3],
+                    CalibrationFactor5 = (double)(decimal)factors[4],
+                    CalibrationFactor6 = (double)(decimal)factors[5]
                 };
                 m_CalibrationFactor1 = mCF.CalibrationFactor1;
                 m_CalibrationFactor2 = mCF.CalibrationFactor2;
