@@ -1,13 +1,12 @@
 namespace GalteTia.Device.Interface.Common
 {
     /// <summary>
-    /// Frame variants CommProtocol builds and receives: BuildPacketV1..V5.
+    /// Frame variant CommProtocol receives: One (AA, one length byte), Four (A5 5A), Five (AA,
+    /// little-endian length); any other value reads a two-byte big-endian length after AA.
     /// </summary>
     public enum Protocol
     {
         One = 1,
-        Two = 2,
-        Three = 3,
         Four = 4,
         Five = 5
     }

@@ -27,10 +27,7 @@ namespace GalteTia.Device.Interface.Communications
 
         public enum eFlowControl
         {
-            Off = 0,
-            RtsCts = 1,
-            DtrDsr = 2,
-            XonXoff = 3
+            Off = 0
         }
 
         /// <summary>
@@ -107,21 +104,7 @@ namespace GalteTia.Device.Interface.Communications
             get { return mFlowControl; }
             set
             {
-                switch (value)
-                {
-                    case eFlowControl.RtsCts:
-                        base.FlowControl = Handshake.RequestToSend;
-                        break;
-                    case eFlowControl.DtrDsr:
-                        base.FlowControl = Handshake.RequestToSendXOnXOff;
-                        break;
-                    case eFlowControl.XonXoff:
-                        base.FlowControl = Handshake.XOnXOff;
-                        break;
-                    default:
-                        base.FlowControl = Handshake.None;
-                        break;
-                }
+                base.FlowControl = Handshake.None;
                 mFlowControl = value;
             }
         }

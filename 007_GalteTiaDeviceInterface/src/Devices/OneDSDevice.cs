@@ -85,11 +85,6 @@ namespace GalteTia.Device.Interface.Devices
 			get { return 256; }
 		}
 
-		public override string ToString()
-		{
-			return Convert.ToString(Math.Round(Z_cm, 2));
-		}
-
 		protected override void Truncate()
 		{
 			if (this.Z_cm > OneDSPosition.Boundary.MaximumDepth)
