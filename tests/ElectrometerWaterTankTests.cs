@@ -78,7 +78,7 @@ namespace RadonMonitor.Tests
         }
 
         [Fact]
-        public void SetsThenGetsElectrometerConstantsAndKLValues()
+        public void GetsAndSetsElectrometerSettingsConstantsAndKLValues()
         {
             PCElectrometerDevice pce = OpenElectrometer();
             short ch0 = 0, ch1 = 0, delta = 0;
@@ -90,6 +90,7 @@ namespace RadonMonitor.Tests
             Assert.Equal(CommandReturn.Ack, pce.SetKLValues(0xFD, new[] { 7, -8 }, new[] { 90000, 11 }));
             Assert.Equal(CommandReturn.Ack, pce.ReadKandL(0xFD));
             Assert.Equal(new[] { 7, -8, 90000, 11 }, pce.K.Concat(pce.L));
+            Assert.Equal(CommandReturn.Ack, pce.GetElectrometerSettings());
             Assert.Equal(CommandReturn.Ack, pce.SetBucketDac(0xFD, ElectrometerSettingsType.Dac.Ch0HighDac, 2048));
             Assert.Equal(CommandReturn.Ack, pce.SetThresholds(pce.AnalogChannelsBoardDeviceInfo, pce.ElectrometerSettings));
             Assert.Equal(CommandReturn.Ack, pce.SetHighVoltage(0xFD, 300));
