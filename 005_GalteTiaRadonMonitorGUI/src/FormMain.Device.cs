@@ -1,11 +1,9 @@
 using System;
-using System.Globalization;
 using System.Windows.Forms;
 using GalteTia.CalibrationSoftware.Library;
 using GalteTia.Device.Interface.Common;
 using GalteTia.Device.Interface.Devices;
 using GalteTia.RadonMonitor.GUI.Properties;
-using GalteTia.RadonMonitor.GUI.UserControls;
 using eOpenBy = GalteTia.Device.Interface.Communications.USBCommFTDI.eOpenBy;
 
 namespace GalteTia.RadonMonitor.GUI
@@ -105,7 +103,7 @@ namespace GalteTia.RadonMonitor.GUI
                 lblBatteryVoltageDisplay.Text = mTestHeader.USBatteryVoltage;
 
                 // Past-due calibration is announced from here through RaiseOverDueCalibrationEvent.
-                lblCalibrationDateDisplay.Text = m_BusinessLayer.FormatCalibratrionDate(info.CalibrationDate ?? string.Empty);
+                lblCalibrationDateDisplay.Text = m_BusinessLayer.FormatCalibratrionDate(info.CalibrationDate);
                 mTestHeader.LocalCalibrationDate = Convert.ToDateTime(lblCalibrationDateDisplay.Text, mOSCulture);
 
                 // Through decimal, so a factor sent as 2.71 shows as 2.71 and not as the float's
@@ -198,16 +196,15 @@ namespace GalteTia.RadonMonitor.GUI
             }
 
             var header = m_RadonDevice.rmNewHeader[testNumber - 1];
-            var usCulture = new CultureInfo("en-US");
 
             results.SerialNumber = mTestHeader.SerialNumber;
             results.UnitId = mTestHeader.UnitId;
             results.RadonModel = mTestHeader.RadonModel;
             results.UnitOfMeasureAsInt = header.UnitsIndex;
             results.UnitOfMeasure = UILogic.TranslateCommandIndex(UILogic.Command.UNITS, header.UnitsIndex);
-            results.DelayInterval = Convert.ToDouble(UILogic.TranslateCommandIndex(UILogic.Command.DELAY, header.DelayIndex), usCulture);
-            results.MeasurementInterval = Convert.ToDouble(UILogic.TranslateCommandIndex(UILogic.Command.INTERVAL, header.IntervalIndex), usCulture);
-            results.TestDuration = Convert.ToDouble(UILogic.TranslateCommandIndex(UILogic.Command.DURATION, header.DurationIndex), usCulture);
+            results.DelayInterval = Convert.ToDouble(UILogic.TranslateCommandIndex(UILogic.Command.DELAY, header.DelayIndex), mUSCulture);
+            results.MeasurementInterval = Convert.ToDouble(UILogic.TranslateCommandIndex(UILogic.Command.INTERVAL, header.IntervalIndex), mUSCulture);
+            results.TestDuration = Convert.ToDouble(UILogic.TranslateCommandIndex(UILogic.Command.DURATION, header.DurationIndex), mUSCulture);
 
             // Two-digit years are read as 20xx, as the chart reads them.
             var year = header.Year < 100 ? 2000 + header.Year : header.Year;
