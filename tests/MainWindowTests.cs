@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +24,7 @@ namespace RadonMonitor.Tests
             FTD2XX_NET.FTDI.SimulatedDevicesFolder = folder;
             try
             {
-                OnUiThread(() =>
+                OnUiThread(loop =>
                 {
                     using (var form = new FormMain())
                     {
@@ -36,7 +37,7 @@ namespace RadonMonitor.Tests
                         var until = DateTime.Now.AddSeconds(10);
                         while (combo.Items.Count > 0 && DateTime.Now < until)
                         {
-                            Application.DoEvents();
+                            loop.Pump();
                             Thread.Sleep(50);
                         }
                         Assert.Empty(combo.Items);
@@ -51,21 +52,49 @@ namespace RadonMonitor.Tests
         }
 
         /// <summary>
-        /// Runs the body on a thread of its own, as the program's UI thread, so Windows Forms
-        /// installs its synchronization context there and the USB notifier posts back to it.
+        /// The message loop of the test's UI thread: it runs what other threads post to it. (Mono's
+        /// WindowsFormsSynchronizationContext posts through one control made on the first UI thread
+        /// of the process, which in a test run is another test's thread.)
         /// </summary>
-        private static void OnUiThread(Action body)
+        private sealed class MessageLoop : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<Action> m_Posted = new ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                m_Posted.Enqueue(() => d(state));
+            }
+
+            public void Pump()
+            {
+                Application.DoEvents();
+                while (m_Posted.TryDequeue(out var posted))
+                {
+                    posted();
+                }
+            }
+        }
+
+        /// <summary>Runs the body on a thread of its own, as the program's UI thread.</summary>
+        private static void OnUiThread(Action<MessageLoop> body)
         {
             Exception failure = null;
             var thread = new Thread(() =>
             {
+                var loop = new MessageLoop();
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(loop);
                 try
                 {
-                    body();
+                    body(loop);
                 }
                 catch (Exception ex)
                 {
                     failure = ex;
+                }
+                finally
+                {
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
