@@ -121,6 +121,7 @@ namespace GalteTia.RadonMonitor.GUI
                 }
 
                 m_PrintDocumentCustomerRpt.DocumentName = "CustomerReport.pdf";
+                ResetPrintController(m_PrintDocumentCustomerRpt);
                 var printPreviewDialog1 = new PrintPreview
                 {
                     UseAntiAlias = true,
@@ -211,6 +212,7 @@ namespace GalteTia.RadonMonitor.GUI
                 }
 
                 m_PrintDocumentCustomerRpt.DocumentName = "CustomerReport.pdf";
+                ResetPrintController(m_PrintDocumentCustomerRpt);
                 var printDialog1 = new PrintDialog
                 {
                     AllowSomePages = true,
@@ -496,6 +498,7 @@ namespace GalteTia.RadonMonitor.GUI
                 };
 
                 m_PrintDocumentTestResults.DocumentName = FilenameList[count - 1];
+                ResetPrintController(m_PrintDocumentTestResults);
                 m_printFont = new Font("Courier New", 10, FontStyle.Regular, GraphicsUnit.Point, 0);
                 m_fileToPrint = new StreamReader(pathToRawData);
                 printDialog1.Document = m_PrintDocumentTestResults;
@@ -553,6 +556,7 @@ namespace GalteTia.RadonMonitor.GUI
                 };
 
                 m_PrintDocumentTestResults.DocumentName = filenameList[count - 1];
+                ResetPrintController(m_PrintDocumentTestResults);
                 m_printFont = new Font("Courier New", 10, FontStyle.Regular, GraphicsUnit.Point, 0);
                 m_fileToPrint = new StreamReader(pathToRawData);
                 printDialog1.Document = m_PrintDocumentTestResults;

@@ -118,6 +118,7 @@ namespace GalteTia.RadonMonitor.GUI
                 mTempPrintFile = Path.GetTempFileName();
                 p.PrinterSettings.PrintToFile = true;
                 p.PrinterSettings.PrintFileName = mTempPrintFile;
+                KeepPagesOffPrinter(p);
                 p.Print();
 
             }

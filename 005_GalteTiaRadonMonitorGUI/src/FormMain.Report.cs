@@ -412,6 +412,73 @@ namespace GalteTia.RadonMonitor.GUI
             }
         }
 
+        /// <summary>
+        /// Mono's print dialog and print preview leave their own print controller on the document,
+        /// so there a later preview would go to the printer and a later print to the preview. Each
+        /// print or preview there starts from a fresh controller that draws the pages on bitmaps.
+        /// </summary>
+        private static void ResetPrintController(PrintDocument document)
+        {
+            if (null != Type.GetType("Mono.Runtime"))
+            {
+                document.PrintController = new BitmapPrintController();
+            }
+        }
+
+        /// <summary>
+        /// Mono sends a document to the printer even when it prints to a file. The PDF job draws
+        /// its pages on the PDF canvas, so there its printer pages are only rendered in memory.
+        /// </summary>
+        private static void KeepPagesOffPrinter(PrintDocument document)
+        {
+            if (null != Type.GetType("Mono.Runtime"))
+            {
+                document.PrintController = new PreviewPrintController();
+            }
+        }
+
+        /// <summary>
+        /// On a Mono printer page, text ignores the page unit and lands about 1.4 times too far
+        /// from the corner while lines and images do not. This controller hands the page handler a
+        /// bitmap of the page (two pixels to a hundredth of an inch) and prints that bitmap.
+        /// </summary>
+        private class BitmapPrintController : PrintController
+        {
+            private readonly PrintController mPrinter = new StandardPrintController();
+            private Graphics mPrinterPage;
+            private Bitmap mPage;
+
+            public override void OnStartPrint(PrintDocument document, PrintEventArgs e)
+            {
+                mPrinter.OnStartPrint(document, e);
+            }
+
+            public override Graphics OnStartPage(PrintDocument document, PrintPageEventArgs e)
+            {
+                mPrinterPage = mPrinter.OnStartPage(document, e);
+                mPage = new Bitmap(e.PageBounds.Width * 2, e.PageBounds.Height * 2);
+                // At 100 dpi a font's height in page units is in hundredths of an inch, as on paper.
+                mPage.SetResolution(100, 100);
+                var graphics = Graphics.FromImage(mPage);
+                graphics.Clear(Color.White);
+                graphics.ScaleTransform(2, 2);
+                return graphics;
+            }
+
+            public override void OnEndPage(PrintDocument document, PrintPageEventArgs e)
+            {
+                e.Graphics.Dispose();
+                mPrinterPage.DrawImage(mPage, e.PageBounds);
+                mPage.Dispose();
+                mPrinter.OnEndPage(document, e);
+            }
+
+            public override void OnEndPrint(PrintDocument document, PrintEventArgs e)
+            {
+                mPrinter.OnEndPrint(document, e);
+            }
+        }
+
         #endregion
 
         #region Test Pictures
