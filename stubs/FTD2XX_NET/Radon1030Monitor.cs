@@ -4,7 +4,7 @@
 // Wire layouts: variant-5 frames echoing the request's command, control and network id; the
 // reply payloads are built in Answer below. File keys (all optional):
 //   unitid, serial, company, address1, address2, city, state, zip, phone, license, pin,
-//   calibration.date (MM/dd/yyyy), calibration.factors (6 or 12 numbers), version, battery,
+//   calibration.date (MM/dd/yyyy), calibration.factors (6 or 12 numbers), version, battery (ADC count),
 //   clock (yyyy-MM-dd HH:mm:ss; default the PC clock), units, delay, interval, duration (indexes),
 //   controller|detector1|detector2 .hwrev .app .boot .counts (6 numbers) .status,
 //   testN.start (yyyy-MM-dd HH:mm:ss), testN.units|delay|interval|duration, testN.epa (12 numbers),
