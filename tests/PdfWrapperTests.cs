@@ -23,8 +23,10 @@ namespace RadonMonitor.Tests
                     pdf.StartPage();
                     pdf.Canvas.DrawString("Test " + page, new Font("Arial", 11, FontStyle.Bold), Brushes.Black, 50, 50);
                     pdf.Canvas.FillRectangle(Brushes.Black, 100, 100, 50, 50);
-                    pdf.EndPage();
+                    if (page == 1)
+                        pdf.EndPage();
                 }
+                // EndDoc closes the page left open, with its drawing.
                 pdf.EndDoc();
             }
 

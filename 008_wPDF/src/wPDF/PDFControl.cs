@@ -951,16 +951,16 @@ namespace wPDF
             NeedEngine();
             if ((pdf_env != 0) && (pdf_is_open > 0))
             {
+                //close page if one was left open, while EndPage still sees the document open
+                if ((pdf_is_open == 1) && page_is_open)
+                    EndPage();
+
                 //decrement the nesting level
                 pdf_is_open--;
 
                 //close PDF file if we are no longer nested
                 if (pdf_is_open == 0)
                 {
-                    //close page if one was left open
-                    if (page_is_open)
-                        EndPage();
-
                     // close the PDF
                     wPDFWrap.EndDoc(pdf_env);
                     // The stream reference is dropped so later write callbacks from the engine
