@@ -13,14 +13,12 @@ namespace GalteTia.Device.Interface.Communications
     public class USBCommFTDI : FTDIUSBComm, IComm
     {
         /// <summary>
-        /// How OpenDevice picks the device: by serial number, description, location id, index in
-        /// the device list, or (OpenEx) the WhichOne-th device carrying the description WhichOneString.
+        /// How OpenDevice picks the device: by description, index in the device list, or (OpenEx)
+        /// the WhichOne-th device carrying the description WhichOneString.
         /// </summary>
         public enum eOpenBy
         {
-            Serial,
             Description,
-            Location,
             Index,
             OpenEx
         }
@@ -80,23 +78,13 @@ namespace GalteTia.Device.Interface.Communications
         public new int ReadTimeout
         {
             get { return mReadTimeout; }
-            set
-            {
-                mReadTimeout = value;
-                if (IsOpen)
-                    base.ReadTimeout = value;
-            }
+            set { mReadTimeout = value; ApplyTimeouts(); }
         }
 
         public new int WriteTimeout
         {
             get { return mWriteTimeout; }
-            set
-            {
-                mWriteTimeout = value;
-                if (IsOpen)
-                    base.WriteTimeout = value;
-            }
+            set { mWriteTimeout = value; ApplyTimeouts(); }
         }
 
         public new eFlowControl FlowControl
@@ -135,21 +123,15 @@ namespace GalteTia.Device.Interface.Communications
 
             switch (OpenBy)
             {
-                case eOpenBy.Serial:
-                    status = OpenBySerialNumber(WhichOneString);
-                    break;
                 case eOpenBy.Description:
                     status = OpenByDescription(WhichOneString);
-                    break;
-                case eOpenBy.Location:
-                    status = OpenByLocation((uint)WhichOne);
                     break;
                 case eOpenBy.Index:
                     status = OpenByIndex((uint)WhichOne);
                     break;
                 case eOpenBy.OpenEx:
-                    // WhichOne counts only the devices that carry the description, as in the
-                    // list GetDeviceDescriptors gives after filtering.
+                    // WhichOne counts only the devices that carry the description, as in a
+                    // GetDeviceDescriptors list filtered to that description.
                     GetConnectedUSBDevices();
                     int match = 0;
                     for (uint i = 0; i < ftdiDeviceList.Length; i++)
@@ -168,11 +150,19 @@ namespace GalteTia.Device.Interface.Communications
 
             if (status == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
             {
-                base.ReadTimeout = mReadTimeout;
-                base.WriteTimeout = mWriteTimeout;
+                ApplyTimeouts();
                 return true;
             }
             return false;
+        }
+
+        private void ApplyTimeouts()
+        {
+            if (IsOpen)
+            {
+                base.ReadTimeout = mReadTimeout;
+                base.WriteTimeout = mWriteTimeout;
+            }
         }
 
         /// <summary>

@@ -99,10 +99,7 @@ namespace GalteTia.Device.Interface.Devices
         string DeviceName();
         bool VerifySerialNumber();
     }
-}
 
-namespace GalteTia.Device.Interface.Devices
-{
     /// <summary>
     /// Raw 3D tank drive speeds per axis, as ThreeDWaterTankDevice.SetSpeed sets them.
     /// </summary>

@@ -1,11 +1,10 @@
 using System;
-using GalteTia.Device.Interface.Common;
 
 namespace GalteTia.Device.Interface.Devices
 {
 	/// <summary>
 	/// A position of the 1D water tank: depth only. The device record has the 3D layout (timer,
-	/// two unused fields, depth), so the same byte positions are read.
+	/// two unused fields, depth).
 	/// </summary>
 	public class OneDSPosition : WaterTankPosition
 	{
@@ -38,22 +37,6 @@ namespace GalteTia.Device.Interface.Devices
 			set
 			{
 				this.m_decDepth_mm = value * 10;
-			}
-		}
-
-		/// <summary>
-		/// Depth in hundredths of a mm plus the device Z offset, as in the device record.
-		/// </summary>
-		internal int ZTimes100
-		{
-			get
-			{
-				return ((int)((this.Z_cm * 10) * 100)) + OneDSPosition.Offset.ZOffsetTimes100;
-			}
-
-			set
-			{
-				this.m_decDepth_mm = (decimal)(value - OneDSPosition.Offset.ZOffsetTimes100) / 100.0M;
 			}
 		}
 
@@ -130,44 +113,20 @@ namespace GalteTia.Device.Interface.Devices
 			}
 		}
 
+		/// <summary>
+		/// The record has the 3D layout, so ThreeDSPosition decodes it; the timer and the raw depth
+		/// (hundredths of a mm plus the device Z offset) are taken from it, and this position's own Z
+		/// offset is taken off the depth.
+		/// </summary>
 		internal override void Copy(byte[] InData, bool ChangeEndian)
 		{
-			ByteConverterType Data;
+			ThreeDSPosition record;
 
-			Data = new ByteConverterType();
+			record = new ThreeDSPosition();
+			record.Copy(InData, ChangeEndian);
 
-			if (ChangeEndian)
-			{
-				Data.SetToDefault();
-				Data.byte1 = InData[0 + 7];
-				Data.byte2 = InData[0 + 6];
-				Data.byte3 = InData[0 + 5];
-				Data.byte4 = InData[0 + 4];
-				this.m_decTimer = Data.uint1;
-
-				Data.SetToDefault();
-				Data.byte1 = InData[12 + 7];
-				Data.byte2 = InData[12 + 6];
-				Data.byte3 = InData[12 + 5];
-				Data.byte4 = InData[12 + 4];
-				this.ZTimes100 = Data.int1;
-			}
-			else
-			{
-				Data.SetToDefault();
-				Data.byte1 = InData[0 + 4];
-				Data.byte2 = InData[0 + 5];
-				Data.byte3 = InData[0 + 6];
-				Data.byte4 = InData[0 + 7];
-				this.m_decTimer = Data.uint1;
-
-				Data.SetToDefault();
-				Data.byte1 = InData[12 + 4];
-				Data.byte2 = InData[12 + 5];
-				Data.byte3 = InData[12 + 6];
-				Data.byte4 = InData[12 + 7];
-				this.ZTimes100 = Data.int1;
-			}
+			this.m_decTimer = record.Timer;
+			this.m_decDepth_mm = (decimal)(record.ZTimes100 - OneDSPosition.Offset.ZOffsetTimes100) / 100.0M;
 		}
 	}
 
@@ -203,33 +162,18 @@ namespace GalteTia.Device.Interface.Devices
 		/// </summary>
 		internal override void Copy(byte[] InData, bool ChangeEndian)
 		{
-			int ulIndex, ulIndex2;
 			byte[] Position;
 
 			this.Update.Copy(InData, ChangeEndian, null);
 
+			// Position (record bytes 74-89) and then sensors (90-99) go into a scratch record from
+			// index 4 on, where their decoders read, as in ThreeDSUpdate.Copy.
 			Position = new byte[24];
 
-			ulIndex2 = 4;
-			ulIndex = 78;
-			while (ulIndex2 < 20)
-			{
-				Position[ulIndex2] = InData[ulIndex];
-				ulIndex2++;
-				ulIndex++;
-			}
-
+			Array.Copy(InData, 78, Position, 4, 16);
 			this.Position.Copy(Position, ChangeEndian);
 
-			ulIndex2 = 4;
-			ulIndex = 94;
-			while (ulIndex2 < 14)
-			{
-				Position[ulIndex2] = InData[ulIndex];
-				ulIndex2++;
-				ulIndex++;
-			}
-
+			Array.Copy(InData, 94, Position, 4, 10);
 			this.Sensors.Copy(Position, ChangeEndian);
 		}
 	}

@@ -68,10 +68,7 @@ namespace GalteTia.Device.Interface.Devices
         public ThreeDSMotionTimeoutException(MotionTimeoutReason reason)
             : base("The water tank motion timed out.")
         {
-            Reason = reason;
         }
-
-        public MotionTimeoutReason Reason { get; private set; }
     }
 
     /// <summary>
