@@ -19,29 +19,12 @@ namespace FTD2XX_NET
             FT_DEVICE_NOT_FOUND,
             FT_DEVICE_NOT_OPENED,
             FT_IO_ERROR,
-            FT_INSUFFICIENT_RESOURCES,
-            FT_INVALID_PARAMETER,
-            FT_INVALID_BAUD_RATE,
-            FT_DEVICE_NOT_OPENED_FOR_ERASE,
-            FT_DEVICE_NOT_OPENED_FOR_WRITE,
-            FT_FAILED_TO_WRITE_DEVICE,
-            FT_EEPROM_READ_FAILED,
-            FT_EEPROM_WRITE_FAILED,
-            FT_EEPROM_ERASE_FAILED,
-            FT_EEPROM_NOT_PRESENT,
-            FT_EEPROM_NOT_PROGRAMMED,
-            FT_INVALID_ARGS,
-            FT_OTHER_ERROR
+            FT_INVALID_PARAMETER = 6
         }
 
         public enum FT_DEVICE
         {
-            FT_DEVICE_BM = 0,
-            FT_DEVICE_AM,
-            FT_DEVICE_100AX,
-            FT_DEVICE_UNKNOWN,
-            FT_DEVICE_2232,
-            FT_DEVICE_232R
+            FT_DEVICE_232R = 5
         }
 
         public class FT_STOP_BITS
@@ -76,7 +59,6 @@ namespace FTD2XX_NET
         public class FT_EVENTS
         {
             public const uint FT_EVENT_RXCHAR = 0x00000001;
-            public const uint FT_EVENT_MODEM_STATUS = 0x00000002;
         }
 
         public class FT_DEVICE_INFO_NODE
@@ -94,7 +76,7 @@ namespace FTD2XX_NET
         /// <summary>
         /// USB vendor and product id every simulated device reports (FT232R).
         /// </summary>
-        public const uint SimulatedDeviceID = 0x04036001;
+        private const uint SimulatedDeviceID = 0x04036001;
 
         private static string s_strSimulatedDevicesFolder;
 
@@ -313,16 +295,26 @@ namespace FTD2XX_NET
             return Status();
         }
 
+        /// <summary>
+        /// The stand-in is driver and library in one: both report its assembly version, packed
+        /// as major, minor and build bytes.
+        /// </summary>
         public FT_STATUS GetDriverVersion(ref UInt32 DriverVersion)
         {
-            DriverVersion = 0x00021200;
+            DriverVersion = StandInVersion();
             return Status();
         }
 
         public FT_STATUS GetLibraryVersion(ref UInt32 LibraryVersion)
         {
-            LibraryVersion = 0x00031200;
+            LibraryVersion = StandInVersion();
             return FT_STATUS.FT_OK;
+        }
+
+        private static uint StandInVersion()
+        {
+            Version version = typeof(FTDI).Assembly.GetName().Version;
+            return (uint)((version.Major << 16) | (version.Minor << 8) | version.Build);
         }
         #endregion
     }

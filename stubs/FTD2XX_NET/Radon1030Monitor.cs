@@ -1,11 +1,11 @@
 // Stand-in for the FTDI D2XX driver wrapper (FTD2XX_NET): a simulated "1030 Radon Monitor"
 // ("type: Radon1030Monitor"). It answers the monitor's variant-5 frames from its file and keeps
-// what the host writes (settings, clock, calibration, memory) in memory while the process runs.
+// what the host writes (company info, clock, calibration, memory) in memory while the process runs.
 // Wire layouts: variant-5 frames echoing the request's command, control and network id; the
 // reply payloads are built in Answer below. File keys (all optional):
 //   unitid, serial, company, address1, address2, city, state, zip, phone, license, pin,
 //   calibration.date (MM/dd/yyyy), calibration.factors (6 or 12 numbers), version, battery (ADC count),
-//   clock (yyyy-MM-dd HH:mm:ss; default the PC clock), units, delay, interval, duration (indexes),
+//   clock (yyyy-MM-dd HH:mm:ss; default the PC clock),
 //   controller|detector1|detector2 .hwrev .app .boot .counts (6 numbers) .status,
 //   testN.start (yyyy-MM-dd HH:mm:ss), testN.units|delay|interval|duration, testN.epa (12 numbers),
 //   testN.record (one line per record: 6 or 12 alpha counts, temperature in 0.1 C,
@@ -56,7 +56,6 @@ namespace FTD2XX_NET
         private readonly Dictionary<byte, string> m_Text = new Dictionary<byte, string>();
         private readonly Dictionary<byte, Board> m_Boards = new Dictionary<byte, Board>();
         private readonly Dictionary<int, Test> m_Tests = new Dictionary<int, Test>();
-        private readonly byte[] m_Settings = new byte[4];
         private float[] m_CalibrationFactors;
         private ushort m_Version;
         private float m_Battery;
@@ -82,11 +81,6 @@ namespace FTD2XX_NET
             {
                 m_ClockOffset = DateTime.ParseExact(clock, DATE_TIME_FORMAT, CultureInfo.InvariantCulture) - DateTime.Now;
             }
-            for (int i = 0; i < 4; i++)
-            {
-                m_Settings[i] = (byte)Number(Value(s_SettingKeys[i]));
-            }
-
             string[] boardNames = { "controller", "detector1", "detector2" };
             byte[] boardBytes = { 0x00, 0x33, 0xAA };
             for (int i = 0; i < 3; i++)
@@ -174,7 +168,7 @@ namespace FTD2XX_NET
             Board board;
             m_Boards.TryGetValue(control, out board);
 
-            if (command == 0xAB || command == 0xAC)
+            if (command == 0xAB)
             {
                 command = 0x22;
             }
@@ -226,16 +220,6 @@ namespace FTD2XX_NET
                         return null;
                     }
                     m_ClockOffset = new DateTime(2000 + payload[5], payload[4], payload[3], payload[2], payload[1], payload[0]) - DateTime.Now;
-                    return ok;
-                case 0x50:
-                case 0x51:
-                case 0x52:
-                case 0x53:
-                    if (payload.Length == 0)
-                    {
-                        return new byte[] { m_Settings[command - 0x50] };
-                    }
-                    m_Settings[command - 0x50] = payload[0];
                     return ok;
                 case 0x80:
                     return BitConverter.GetBytes(m_Battery);

@@ -37,10 +37,10 @@ namespace FTD2XX_NET
 
         private List<KeyValuePair<string, string>> m_Lines;
 
-        public string FileName { get; private set; }
-        public string Description { get; private set; }
-        public string SerialNumber { get; private set; }
-        public uint LocId { get; private set; }
+        private string FileName { get; set; }
+        internal string Description { get; private set; }
+        internal string SerialNumber { get; private set; }
+        internal uint LocId { get; private set; }
         internal int OpenCount { get; private set; }
 
         protected virtual string DefaultDescription

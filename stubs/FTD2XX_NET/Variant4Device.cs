@@ -17,7 +17,7 @@ using System.Linq;
 
 namespace FTD2XX_NET
 {
-    public class Variant4Device : SimulatedDevice
+    internal class Variant4Device : SimulatedDevice
     {
         private const byte ACK = 0x00;
 
@@ -32,17 +32,17 @@ namespace FTD2XX_NET
         /// </summary>
         private static readonly Dictionary<byte, int> s_ReadLengths = new Dictionary<byte, int>
         {
-            // electrometer: device info, status, quick updates, settings, sensors, constants,
-            // factory and laboratory calibration, DAC test, K/L values
-            { 0x02, 32 }, { 0x03, 24 }, { 0x24, 44 }, { 0x25, 28 }, { 0x29, 10 }, { 0x2C, 6 },
-            { 0x2E, 44 }, { 0x33, 73 }, { 0x32, 240 }, { 0x81, 16 }, { 0x3A, 80 }, { 0x3B, 6 },
+            // electrometer: quick updates, settings, sensors, constants, factory and laboratory
+            // calibration, K/L values
+            { 0x24, 44 }, { 0x25, 28 }, { 0x29, 10 }, { 0x2C, 6 },
+            { 0x2E, 44 }, { 0x33, 73 }, { 0x32, 240 }, { 0x81, 16 }, { 0x3B, 6 },
             { 0x3D, 16 },
-            // 3D tank: position, parameter, external memory, motion errors, table parameter,
-            // sensors, table position, FPGA register, pendant offsets, EIB threshold
-            { 0x43, 16 }, { 0x47, 4 }, { 0x52, 16 }, { 0x55, 16 }, { 0x5D, 4 }, { 0x5F, 16 },
+            // 3D tank: external memory, motion errors, sensors, table position, FPGA register,
+            // pendant offsets, EIB threshold
+            { 0x52, 16 }, { 0x55, 16 }, { 0x5F, 16 },
             { 0x60, 16 }, { 0x61, 16 }, { 0x65, 16 }, { 0x67, 16 },
-            // 1D tank: position (float), position record, detector offset
-            { 0xE5, 4 }, { 0xEF, 16 }, { 0xF5, 4 }
+            // 1D tank: detector offset
+            { 0xF5, 4 }
         };
 
         /// <summary>
@@ -190,7 +190,6 @@ namespace FTD2XX_NET
                     return BitConverter.GetBytes((float)m_Depth1D_cm).Reverse().ToArray();
                 case 0xEF:
                     return new byte[12].Concat(BigEndian((int)(m_Depth1D_cm * 1000))).ToArray();
-                case 0xE6:
                 case 0xF0:
                     m_Depth1D_cm = Number(Value("waterlevel.1d"), 10);
                     m_Status[id] = (ushort)(STATUS_WATER_FOUND | STATUS_MOTION_COMPLETE | (Status(id) & STATUS_CALIBRATED));
@@ -202,7 +201,6 @@ namespace FTD2XX_NET
                     return Update(m_Position3D, 100);
                 case 0x44:
                     return Update(m_Position3D, 104);
-                case 0xE0:
                 case 0xF1:
                     m_Depth1D_cm = 0;
                     m_Status[id] = STATUS_CALIBRATED | STATUS_MOTION_COMPLETE;
@@ -231,7 +229,7 @@ namespace FTD2XX_NET
             }
             if (!m_HardwareRevision.TryGetValue(id, out revision))
             {
-                revision = Value(board + "hwrev", "A");
+                revision = Value(board + "hwrev");
             }
             List<byte> info = new List<byte>();
             info.AddRange(new byte[4]);

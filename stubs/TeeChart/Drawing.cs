@@ -8,11 +8,11 @@ namespace Steema.TeeChart.Drawing
     /// <summary>A line pen: colour, width, dash style and visibility.</summary>
     public class ChartPen
     {
-        public ChartPen() : this(Color.Black)
+        internal ChartPen() : this(Color.Black)
         {
         }
 
-        public ChartPen(Color color)
+        internal ChartPen(Color color)
         {
             Color = color;
         }
@@ -44,11 +44,11 @@ namespace Steema.TeeChart.Drawing
     /// <summary>A fill brush.</summary>
     public class ChartBrush
     {
-        public ChartBrush() : this(Color.White)
+        internal ChartBrush() : this(Color.White)
         {
         }
 
-        public ChartBrush(Color color)
+        internal ChartBrush(Color color)
         {
             Color = color;
         }

@@ -9,34 +9,24 @@ namespace Steema.TeeChart.Styles
 {
     public enum TreatNullsStyle
     {
-        Skip,
-        Ignore,
-        DoNotPaint
+        Ignore
     }
 
     public enum ValueListOrder
     {
-        None,
-        Ascending,
-        Descending
+        Ascending
     }
 
     public enum VerticalAxis
     {
         Left,
-        Right,
-        Both
+        Right
     }
 
     public enum PointerStyles
     {
         Rectangle,
         Circle,
-        Triangle,
-        DownTriangle,
-        Cross,
-        DiagCross,
-        Star,
         Diamond
     }
 
@@ -52,7 +42,7 @@ namespace Steema.TeeChart.Styles
         /// <summary>Whether the values are dates (days since 30 Dec 1899, as OLE dates).</summary>
         public bool DateTime { get; set; }
 
-        public int Count
+        internal int Count
         {
             get { return Values.Count; }
         }

@@ -15,17 +15,12 @@ namespace Steema.TeeChart
 {
     public enum LegendAlignments
     {
-        Left,
-        Right,
-        Top,
         Bottom
     }
 
     public enum ZoomDirections
     {
-        Horizontal,
-        Vertical,
-        Both
+        Vertical
     }
 
     /// <summary>Three-dimensional look and palette.</summary>
@@ -169,7 +164,7 @@ namespace Steema.TeeChart
     /// <summary>The legend listing the series.</summary>
     public class Legend
     {
-        public LegendAlignments Alignment { get; set; } = LegendAlignments.Right;
+        public LegendAlignments Alignment { get; set; }
 
         public Bevel Bevel { get; } = new Bevel();
 
@@ -197,7 +192,7 @@ namespace Steema.TeeChart
 
         public bool Animated { get; set; }
 
-        public ZoomDirections Direction { get; set; } = ZoomDirections.Both;
+        public ZoomDirections Direction { get; set; }
     }
 
     /// <summary>One wall of the plot area.</summary>

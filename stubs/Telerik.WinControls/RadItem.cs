@@ -3,7 +3,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Telerik.WinControls
@@ -18,10 +17,6 @@ namespace Telerik.WinControls
         private bool visible = true;
         private bool enabled = true;
         private RadItemOwnerCollection items;
-
-        public RadItem() : this(new Label { AutoSize = true, TextAlign = ContentAlignment.MiddleLeft })
-        {
-        }
 
         protected RadItem(Control control)
         {
@@ -176,8 +171,7 @@ namespace Telerik.WinControls.Enumerations
     public enum ToggleState
     {
         Off = 0,
-        On = 1,
-        Indeterminate = 2
+        On = 1
     }
 }
 

@@ -309,7 +309,7 @@ namespace Telerik.WinControls.UI
             timer.Start();
         }
 
-        public void Hide()
+        private void Hide()
         {
             if (popup != null && !popup.IsDisposed)
             {
