@@ -44,14 +44,14 @@ namespace RadonMonitor.Tests
         private PCElectrometerDevice OpenElectrometer()
         {
             m_Electrometer = new PCElectrometerDevice(PortType.USBComm);
-            Assert.True(m_Electrometer.OpenDevice(eOpenBy.Description, 0, DEVICE));
+            Assert.True(m_Electrometer.OpenDevice(eOpenBy.OpenEx, 0, DEVICE));
             return m_Electrometer;
         }
 
         private T OpenTank<T>(T tank) where T : WaterTankDevice
         {
             m_Tank = tank;
-            Assert.True(tank.OpenDevice(eOpenBy.Description, 0, DEVICE));
+            Assert.True(tank.OpenDevice(eOpenBy.OpenEx, 0, DEVICE));
             return tank;
         }
 
@@ -174,7 +174,7 @@ namespace RadonMonitor.Tests
             File.Delete(Path.Combine(m_Folder, "pce.txt"));
             m_Electrometer = new PCElectrometerDevice(PortType.USBComm);
 
-            Assert.False(m_Electrometer.OpenDevice(eOpenBy.Description, 0, DEVICE));
+            Assert.False(m_Electrometer.OpenDevice(eOpenBy.OpenEx, 0, DEVICE));
             Assert.Equal(CommandReturn.NotSuccessful, m_Electrometer.GetStatus(ref m_Electrometer.PCInterFaceBoardDeviceInfo));
         }
     }

@@ -18,8 +18,6 @@ namespace GalteTia.Device.Interface.Communications
         /// </summary>
         public enum eOpenBy
         {
-            Description,
-            Index,
             OpenEx
         }
 
@@ -44,7 +42,7 @@ namespace GalteTia.Device.Interface.Communications
         private int mWriteTimeout = 1000;
         private eFlowControl mFlowControl = eFlowControl.Off;
         private byte mLatency = 16;
-        private eOpenBy mOpenBy = eOpenBy.Index;
+        private eOpenBy mOpenBy = eOpenBy.OpenEx;
         private int mWhichOne;
         private string mWhichOneString = "";
 
@@ -123,12 +121,6 @@ namespace GalteTia.Device.Interface.Communications
 
             switch (OpenBy)
             {
-                case eOpenBy.Description:
-                    status = OpenByDescription(WhichOneString);
-                    break;
-                case eOpenBy.Index:
-                    status = OpenByIndex((uint)WhichOne);
-                    break;
                 case eOpenBy.OpenEx:
                     // WhichOne counts only the devices that carry the description, as in a
                     // GetDeviceDescriptors list filtered to that description.
