@@ -39,9 +39,11 @@ namespace RadonMonitor.Tests
             Match image = Regex.Match(text, @"/Width (\d+) /Height (\d+) [^\n]*/DCTDecode /Length (\d+) >>\nstream\n");
             using (Bitmap bitmap = new Bitmap(new MemoryStream(bytes, image.Index + image.Length, int.Parse(image.Groups[3].Value))))
             {
-                // The square at 100..150 pt of the 595 pt wide page is drawn; the page corner is white.
+                // The square at 100..150 canvas units (96 to the inch) lands at 75..112.5 pt of the
+                // 595 pt wide page; the page corner is white.
                 float scale = bitmap.Width / 595f;
-                Assert.True(bitmap.GetPixel((int)(125 * scale), (int)(125 * scale)).GetBrightness() < 0.2f);
+                Assert.True(bitmap.GetPixel((int)(94 * scale), (int)(94 * scale)).GetBrightness() < 0.2f);
+                Assert.True(bitmap.GetPixel((int)(120 * scale), (int)(120 * scale)).GetBrightness() > 0.9f);
                 Assert.True(bitmap.GetPixel(2, 2).GetBrightness() > 0.9f);
             }
         }

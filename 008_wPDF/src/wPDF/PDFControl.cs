@@ -2268,11 +2268,13 @@ namespace wPDF
 				if (RunsOnMono)
 				{
 					// A metafile canvas records nothing under Mono, so the page is drawn on a
-					// bitmap of twice the page size in pt and handed to the engine as JPEG.
+					// bitmap of twice the page size in pt and handed to the engine as JPEG. Like
+					// the screen-referenced metafile, whose resolution CloseCanvas hands to the
+					// engine, one canvas unit is a pixel at 96 dpi, that is 72/96 pt.
 					aPageBitmap = new Bitmap(PageRect.Width * 2, PageRect.Height * 2);
 					aPageBitmap.SetResolution(96, 96);
 					aCanvas = Graphics.FromImage(aPageBitmap);
-					aCanvas.ScaleTransform(2, 2);
+					aCanvas.ScaleTransform(2 * 72f / 96, 2 * 72f / 96);
 				}
 				else
 				{
