@@ -181,6 +181,21 @@ namespace RadonMonitor.Tests
         }
 
         [Fact]
+        public void EachReopeningReadsTheMonitorsOwnSerialNumber()
+        {
+            Attach(Monitor);
+            Radon1030Device device = new Radon1030Device();
+            Assert.True(device.IsDeviceConnected());
+
+            // Every call opens and closes the port; a reading thread left from an earlier open
+            // would take the next open's replies or dispose its events.
+            for (int i = 0; i < 5000; i++)
+            {
+                Assert.Equal("RM1", device.GetDeviceSerialNumber());
+            }
+        }
+
+        [Fact]
         public void FindsNoMonitorWhenNoneIsAttached()
         {
             Attach();

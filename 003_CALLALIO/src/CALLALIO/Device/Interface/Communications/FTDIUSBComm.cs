@@ -45,6 +45,7 @@ namespace CALLALIO.Device.Interface.Communications
         /// </summary>
         private EventWaitHandle m_ReadEvent = null;
         private bool m_IsWait = true;
+        private Thread m_ReadingThread = null;
 
         #endregion
 
@@ -454,12 +455,13 @@ namespace CALLALIO.Device.Interface.Communications
         /// </summary>
         public void Close()
         {
-            // Clearing m_IsWait before Set makes the receive thread leave its loop and dispose
-            // both events instead of reading.
+            // Clearing m_IsWait before Set makes the receive thread leave its loop; waiting for it
+            // ends it before the port can be opened again.
             if (m_ReceiveEvent != null)
             {
                 m_IsWait = false;
                 m_ReceiveEvent.Set();
+                m_ReadingThread?.Join();
             }
 
             base.Close();
@@ -513,8 +515,7 @@ namespace CALLALIO.Device.Interface.Communications
                 }
                 else
                 {
-                    // Disposed here on the receive thread, so a Read still waiting on m_ReadEvent
-                    // at this point can fail.
+                    // Disposed here on the receive thread, before Close returns.
                     m_ReceiveEvent.Close();
                     m_ReceiveEvent = null;
                     m_ReadEvent.Close();
@@ -536,7 +537,7 @@ namespace CALLALIO.Device.Interface.Communications
 
             if (status == FTD2XX_NET.FTDI.FT_STATUS.FT_OK)
             {
-                Thread dataReceive = new Thread(ReadRX_EventThread);
+                Thread dataReceive = m_ReadingThread = new Thread(ReadRX_EventThread);
                 dataReceive.Name = "FTDI_ReadingThread";
                 // Highest priority drains the driver buffer quickly so it does not fill up between
                 // wake-ups.
