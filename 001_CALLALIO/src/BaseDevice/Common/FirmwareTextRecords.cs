@@ -38,8 +38,8 @@ namespace BaseDevice.Common
             // 0x1234 starts its block at 0x1200, at offset 0x34.
             uint u32StartAddress = ADataBlock.Address / this.m_u32DataBlockSize * this.m_u32DataBlockSize;
             uint u32DataOffset = ADataBlock.Address - u32StartAddress;
-            // The binary search assumes the blocks are sorted by address. Appending a new block
-            // only keeps them sorted when addresses arrive in ascending order.
+            // The binary search assumes the blocks are sorted by address. New blocks are inserted
+            // at their sorted position so that order holds for any record order.
             int i32Index = FirmwareTextRecords.GetBaseAddressIndex( u32StartAddress, this );
             if ( i32Index == -1 )
             {
@@ -50,8 +50,12 @@ namespace BaseDevice.Common
                 {
                     ByteArray[i] = bInitialValue;
                 }
-                this.Add( new FirmwareDataBlock( 0, u32StartAddress, ByteArray ) );
-                i32Index = this.Count - 1;
+                i32Index = this.FindIndex( b => b.Address > u32StartAddress );
+                if ( i32Index == -1 )
+                {
+                    i32Index = this.Count;
+                }
+                this.Insert( i32Index, new FirmwareDataBlock( 0, u32StartAddress, ByteArray ) );
             }
             // Later records overwrite earlier bytes at the same address. A record that crosses the
             // end of a block makes Array.Copy throw.
