@@ -165,17 +165,18 @@ namespace CALLALIO.Device.Interface.Communications
                         try
                         {
                             // Protocol Four syncs on the two-byte header A5 5A. If the two bytes
-                            // read do not match, the state stays at FrameSync and the loop reads
-                            // another pair.
+                            // read do not match, the window slides on by one byte until they do.
                             if (m_HDIProtocol == eProtocol.Four)
                             {
                                 byte[] packetPart = new byte[2];
                                 if (2 == this.m_SerialComm.Read(packetPart, 2))
                                 {
-                                    if (packetPart[0] == 0XA5 && packetPart[1] == 0X5A)
+                                    while (!(packetPart[0] == 0XA5 && packetPart[1] == 0X5A))
                                     {
-                                        eHDIRecvState = eRecvStates.FrameLength2;
+                                        packetPart[0] = packetPart[1];
+                                        packetPart[1] = this.m_SerialComm.ReadByte();
                                     }
+                                    eHDIRecvState = eRecvStates.FrameLength2;
                                 }
                                 else
                                 {
@@ -233,7 +234,10 @@ namespace CALLALIO.Device.Interface.Communications
                         try
                         {
                             byte[] HdiHeaderByte1 = new byte[2];
-                            this.m_SerialComm.Read(HdiHeaderByte1, 2);
+                            if (this.m_SerialComm.Read(HdiHeaderByte1, 2) < 2)
+                            {
+                                throw new TimeoutException("Timeout while attempt to read frame length from USB Serial buffer");
+                            }
                             byte bLowByte = HdiHeaderByte1[0];
                             byte bHighByte = HdiHeaderByte1[1];
 
