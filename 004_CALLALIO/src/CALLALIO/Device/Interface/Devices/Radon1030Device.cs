@@ -436,10 +436,11 @@ namespace CALLALIO.Device.Interface.Devices
                 strUnitIDBuff = GetUnitID();
                 // The unit reports its id without the last digit, so "0" is appended before the
                 // numeric compare. For example, "103" becomes "1030", which Convert.ToUInt16 turns
-                // into 1030. Text that is not numeric makes Convert.ToUInt16 throw; the finally
+                // into 1030. Text that is not numeric is treated as another device; the finally
                 // block still closes the port.
                 strUnitIDBuff += "0";
-                if (!string.IsNullOrEmpty(strUnitIDBuff) && base.IsThisMe(Convert.ToUInt16(strUnitIDBuff)))
+                ushort u16UnitID;
+                if (!string.IsNullOrEmpty(strUnitIDBuff) && UInt16.TryParse(strUnitIDBuff, out u16UnitID) && base.IsThisMe(u16UnitID))
                 {
                     m_u32CurrentConnectedDeviceLocation = u32LocId;
                     return true;
