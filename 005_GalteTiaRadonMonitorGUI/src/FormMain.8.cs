@@ -492,16 +492,15 @@ namespace GalteTia.RadonMonitor.GUI
 
                     pdfControl1.EndPage();
                     mNextPageNumber =5;
-                    // More pages follow only if at least one picture in either test is marked
-                    // IncludePrint. The cover picture at index 0 counts as well, even though it
-                    // was already printed on the cover.
+                    // More pages follow only if at least one picture after the cover index 0 in
+                    // the printed test is marked IncludePrint.
                     e.HasMorePages = false;
-                    foreach (var item in CustomerTestAPictures.Where(pic=>pic.IncludePrint))
+                    foreach (var item in CustomerTestAPictures.Skip(1).Where(pic=>pic.IncludePrint && 1 == mAttachedTo))
                     {
                         e.HasMorePages = true;
                     }
 
-                    foreach (var item in CustomerTestBPictures.Where(pic=>pic.IncludePrint))
+                    foreach (var item in CustomerTestBPictures.Skip(1).Where(pic=>pic.IncludePrint && 2 == mAttachedTo))
                     {
                         e.HasMorePages = true;
                     }
@@ -509,6 +508,11 @@ namespace GalteTia.RadonMonitor.GUI
                 }
                 else if (5 <= mNextPageNumber && mNextPageNumber <= 8)
                 {
+                    // No page is started when the printed test has no included picture left.
+                    if (!(1 == mAttachedTo ? CustomerTestAPictures : CustomerTestBPictures).Skip(mNextImageToPrint).Any(pic => pic.IncludePrint))
+                    {
+                        return;
+                    }
 
                     pdfControl1.StartPage();
 
@@ -519,7 +523,7 @@ namespace GalteTia.RadonMonitor.GUI
                        
                         // A picture that is not marked IncludePrint is skipped but still uses up
                         // its index. Only included pictures count toward the two-per-page limit.
-                        if (CustomerTestAPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestAPictures.Count && CustomerTestAPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestAPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -592,7 +596,7 @@ namespace GalteTia.RadonMonitor.GUI
                             return;
                         }
 
-                        if (CustomerTestAPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestAPictures.Count && CustomerTestAPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestAPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -654,7 +658,7 @@ namespace GalteTia.RadonMonitor.GUI
                             return;
                         }
 
-                        if (CustomerTestAPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestAPictures.Count && CustomerTestAPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestAPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -716,7 +720,7 @@ namespace GalteTia.RadonMonitor.GUI
                             return;
                         }
 
-                        if (CustomerTestAPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestAPictures.Count && CustomerTestAPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestAPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -777,7 +781,7 @@ namespace GalteTia.RadonMonitor.GUI
                             return;
                         }
 
-                        if (CustomerTestAPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestAPictures.Count && CustomerTestAPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestAPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -848,7 +852,7 @@ namespace GalteTia.RadonMonitor.GUI
 
                         // Same layout and paging rules as the test 1 pictures above, applied to
                         // the test 2 list.
-                        if (CustomerTestBPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -910,7 +914,7 @@ namespace GalteTia.RadonMonitor.GUI
                         }
 
 
-                        if (CustomerTestBPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -970,69 +974,7 @@ namespace GalteTia.RadonMonitor.GUI
                         }
 
 
-                        if (CustomerTestBPictures[mNextImageToPrint].IncludePrint)
-                        {
-                            nPictures++;
-                            p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
-                            if (null != p)
-                            {
-                                mLeft = Convert.ToInt16(e.MarginBounds.X * 1.65);
-                                mTop = Convert.ToInt16(e.MarginBounds.Y);
-                                mWidth = Convert.ToInt16(e.MarginBounds.Width * 0.8);
-                                mHeight = Convert.ToInt16(e.MarginBounds.Height * 0.35);
-
-                                if (0 == (int)Y)
-                                {
-                                    Y = mTop;
-                                    X = mLeft;
-                                }
-                                else
-                                {
-
-                                    nSpacingLine = 30;
-                                    Y += nSpacingLine;
-
-                                    mTop = Convert.ToInt16(Y);
-
-
-                                }
-
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
-                                Y += mHeight;
-
-
-
-
-                                if (CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text.Length > 0)
-                                {
-                                    nSpacingLine = 30;
-                                    Y = Y + nSpacingLine;
-
-                                    strLine = CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text;
-                                    Font nFonttitle = new Font("Arial", 11, FontStyle.Bold, GraphicsUnit.Point, 0);
-
-                                    pdfControl1.Canvas.DrawString(strLine, nFonttitle, Brushes.Black, X, Y, new StringFormat());
-
-                                }
-
-
-
-
-                            }
-
-                        }
-                        mNextImageToPrint++;
-                        if (nPictures >= 2)
-                        {
-                            mNextPageNumber++;
-                            e.HasMorePages = true;
-                            pdfControl1.EndPage();
-                            return;
-                        }
-
-
-                        if (CustomerTestBPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -1094,7 +1036,69 @@ namespace GalteTia.RadonMonitor.GUI
                         }
 
 
-                        if (CustomerTestBPictures[mNextImageToPrint].IncludePrint)
+                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
+                        {
+                            nPictures++;
+                            p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
+                            if (null != p)
+                            {
+                                mLeft = Convert.ToInt16(e.MarginBounds.X * 1.65);
+                                mTop = Convert.ToInt16(e.MarginBounds.Y);
+                                mWidth = Convert.ToInt16(e.MarginBounds.Width * 0.8);
+                                mHeight = Convert.ToInt16(e.MarginBounds.Height * 0.35);
+
+                                if (0 == (int)Y)
+                                {
+                                    Y = mTop;
+                                    X = mLeft;
+                                }
+                                else
+                                {
+
+                                    nSpacingLine = 30;
+                                    Y += nSpacingLine;
+
+                                    mTop = Convert.ToInt16(Y);
+
+
+                                }
+
+                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Y += mHeight;
+
+
+
+
+                                if (CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text.Length > 0)
+                                {
+                                    nSpacingLine = 30;
+                                    Y = Y + nSpacingLine;
+
+                                    strLine = CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text;
+                                    Font nFonttitle = new Font("Arial", 11, FontStyle.Bold, GraphicsUnit.Point, 0);
+
+                                    pdfControl1.Canvas.DrawString(strLine, nFonttitle, Brushes.Black, X, Y, new StringFormat());
+
+                                }
+
+
+
+
+                            }
+
+                        }
+                        mNextImageToPrint++;
+                        if (nPictures >= 2)
+                        {
+                            mNextPageNumber++;
+                            e.HasMorePages = true;
+                            pdfControl1.EndPage();
+                            return;
+                        }
+
+
+                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
                         {
                             nPictures++;
                             p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
@@ -1158,6 +1162,9 @@ namespace GalteTia.RadonMonitor.GUI
                     }
 
                     #endregion
+
+                    // A page that holds fewer than two pictures is ended here.
+                    pdfControl1.EndPage();
 
                 }
 
