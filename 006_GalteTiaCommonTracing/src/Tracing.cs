@@ -67,10 +67,10 @@ namespace GalteTia.Common.Tracing
                 if (logger == null)
                 {
                     // Reads log4net settings from the application configuration file. Built-in
-                    // appenders are added only when that yields no configuration messages.
+                    // appenders are added only when that yields configuration messages.
                     ICollection configuration = log4net.Config.XmlConfigurator.Configure();
                     logger = log4net.LogManager.GetLogger(type);
-                    if (logger != null && configuration.Count <= 0)
+                    if (logger != null && configuration.Count > 0)
                     {
                         Hierarchy hierarchy = (Hierarchy)log4net.LogManager.GetRepository();
                         // Clears existing root appenders so that repeating this setup after a
@@ -133,7 +133,7 @@ namespace GalteTia.Common.Tracing
         }
 
         /// <summary>
-        /// LogLevels.None leaves the stored level unchanged, yet still forces setup to run again.
+        /// LogLevels.None turns logging off, and every change forces setup to run again.
         /// </summary>
         public static Tracing.LogLevels LogLevel
         {
@@ -155,6 +155,7 @@ namespace GalteTia.Common.Tracing
                     case LogLevels.All: level = Level.All; break;
                     case LogLevels.Debug: level = Level.Debug; break;
                     case LogLevels.Error: level = Level.Error; break;
+                    case LogLevels.None: level = Level.Off; break;
                     default: break;
                 }
                 // Clearing the cache makes the next Configure rebuild the appenders with the new
