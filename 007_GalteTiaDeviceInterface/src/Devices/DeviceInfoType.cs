@@ -184,8 +184,8 @@ namespace GalteTia.Device.Interface.Devices
         }
 
         /// <summary>
-        /// The values are compared against the status word as bit masks. RamSector is 0, so any
-        /// mask test against it always passes.
+        /// BootSector is compared against the status word as a bit mask, the other values against
+        /// its bits 14 and 15.
         /// </summary>
         private enum CodeSector
         {
@@ -613,6 +613,11 @@ namespace GalteTia.Device.Interface.Devices
         }
         #endregion
 
+        private static UInt16 SectorBits(UInt16 status)
+        {
+            return (UInt16)(status & ((UInt16)CodeSector.ApplicationSector | (UInt16)CodeSector.Undefined));
+        }
+
         /// <summary>
         /// BootSector (0xCFFF) needs all twelve low bits plus bits 14 and 15 set. Any other status
         /// bit that is clear makes this false.
@@ -623,20 +628,20 @@ namespace GalteTia.Device.Interface.Devices
             return (FieldPredefinedErrorStatusBits & (UInt16)CodeSector.BootSector) == (UInt16)CodeSector.BootSector;
         }
         /// <summary>
-        /// This test needs only bit 15, so it also matches whenever BootSector is true.
+        /// This test compares bits 14 and 15 together, so it does not match when both are set.
         /// </summary>
         public bool UndefinedSectorRunning()
         {
-            return (FieldPredefinedErrorStatusBits & (UInt16)CodeSector.Undefined) == (UInt16)CodeSector.Undefined;
+            return SectorBits(FieldPredefinedErrorStatusBits) == (UInt16)CodeSector.Undefined;
         }
         public bool ApplicationSectorRunning()
         {
-            return (FieldPredefinedErrorStatusBits & (UInt16)CodeSector.ApplicationSector) == (UInt16)CodeSector.ApplicationSector;
+            return SectorBits(FieldPredefinedErrorStatusBits) == (UInt16)CodeSector.ApplicationSector;
         }
         public bool RamSectorRunning()
         {
             // ReSharper restore BitwiseOperatorOnEnumWihtoutFlags
-            return ((FieldPredefinedErrorStatusBits & (UInt16)CodeSector.RamSector) == (UInt16)CodeSector.RamSector);
+            return (SectorBits(FieldPredefinedErrorStatusBits) == (UInt16)CodeSector.RamSector);
         }
         #endregion
 	}
