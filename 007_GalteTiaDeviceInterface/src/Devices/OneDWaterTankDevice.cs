@@ -196,8 +196,10 @@ namespace GalteTia.Device.Interface.Devices
                         Info.HardwareRevision = ((char)bCmd[29]).ToString() + ((char)bCmd[28]).ToString();
 
                     //  Check whether device is runnning the boot or App
-                        bool PredefinedErrorStatusBits_bit30_firmware_running = (DeviceInfo.PredefinedErrorStatusBits & (UInt16)(Math.Pow(2, 30))) == 1;
-                        bool PredefinedErrorStatusBits_bit31_firmware_valid = (DeviceInfo.PredefinedErrorStatusBits & (UInt16)(Math.Pow(2, 31))) == 1;
+                        // Bits 30 and 31 of the big-endian status word (bytes 24-27) are bits 14
+                        // and 15 of its upper half, ApplicationSpecificErrorStatusBits.
+                        bool PredefinedErrorStatusBits_bit30_firmware_running = (Info.ApplicationSpecificErrorStatusBits & (UInt16)(1 << (30 - 16))) != 0;
+                        bool PredefinedErrorStatusBits_bit31_firmware_valid = (Info.ApplicationSpecificErrorStatusBits & (UInt16)(1 << (31 - 16))) != 0;
         
                         fwAppRunning = false;
                         fwBootRunning = false;
