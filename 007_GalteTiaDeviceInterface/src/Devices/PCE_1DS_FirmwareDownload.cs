@@ -454,8 +454,8 @@ namespace GalteTia.Device.Interface.Devices
                             Check += Data[4 + Count2] = ByteImage[0x0510 + Count + Count2];
 
                         // Thirty-two bytes of 0xFF add up to 0x1FE0 (32 × 255). A chunk that is
-                        // completely erased is therefore skipped and no write is sent. Write
-                        // replies are not checked.
+                        // completely erased is therefore skipped and no write is sent. A write
+                        // that gets no reply or an error reply stops the download.
                         if (Check != 0x1fe0)
                         {
                             // The length is 4 + i, which covers the address plus the data bytes,
@@ -463,6 +463,13 @@ namespace GalteTia.Device.Interface.Devices
                             byte[] com1 = BuildPacket((byte)(4 + i), SourceID, (byte)ID,
                                                     0, bCmdWriteMemory, Data);
                             Results = SendReceive(com1, ref Length);
+                            if (Results == null || Results.Length <= 4 || Results[3] == 1)
+                            {
+                                PostTextBoxMessage(Color.Red, "error with Write Memory Command\n");
+                                Return = 25;
+                                ReadTimeout = saveTimeout;
+                                return (Return);
+                            }
                         }
 
                         k += (0x20);
@@ -611,6 +618,13 @@ namespace GalteTia.Device.Interface.Devices
                             byte[] com5 = BuildPacket((byte)(4 + i), SourceID, (byte)ID, 0,
                                                                         bCmdWriteMemory, Data);
                             Results = SendReceive(com5, ref Length);
+                            if (Results == null || Results.Length <= 4 || Results[3] == 1)
+                            {
+                                PostTextBoxMessage(Color.Red, "error with Write Memory Command\n");
+                                Return = 26;
+                                ReadTimeout = saveTimeout;
+                                return (Return);
+                            }
                         }
 
                         k += (0x20);
@@ -777,6 +791,13 @@ namespace GalteTia.Device.Interface.Devices
                             byte[] com8 = BuildPacket((byte)(4 + i), SourceID, (byte)ID, 0,
                                                                         bCmdWriteMemory, Data);
                             Results = SendReceive(com8, ref Length);
+                            if (Results == null || Results.Length <= 4 || Results[3] == 1)
+                            {
+                                PostTextBoxMessage(Color.Red, "error with Write Memory Command\n");
+                                Return = 27;
+                                ReadTimeout = saveTimeout;
+                                return (Return);
+                            }
                         }
                     }
                     PostTextBoxMessage(Color.White, "Success\n");
