@@ -550,6 +550,7 @@ namespace GalteTia.Device.Interface.Devices
                         }
                         else
                         {
+                            DoSQU_3 = false;
                             U_TIME = U_TIME_80;
                         }
 
@@ -2126,9 +2127,9 @@ namespace GalteTia.Device.Interface.Devices
         }
 
         /// <summary>
-        /// Converts milliseconds to device ticks. For example, 500 ms / 0.1 gives 5000. The 500 /
-        /// pceUpdatePeriod is integer division, so 500 gives a limit of 0.75, 200 gives √2·0.75 ≈
-        /// 1.06 and periods over 500 give 0. A period of 0 throws.
+        /// Converts milliseconds to device ticks. For example, 500 ms / 0.1 gives 5000. The limit
+        /// scales as √(500 / pceUpdatePeriod), so 500 gives a limit of 0.75 and 200 gives
+        /// √2.5·0.75 ≈ 1.19. A period of 0 gives an infinite limit.
         /// </summary>
         public CommandReturn SetUpdatePeriodMS(byte ID, short PeriodValue)
         {
@@ -2142,7 +2143,7 @@ namespace GalteTia.Device.Interface.Devices
                 TranslatedPeriodValue = (short) ((double)PeriodValue / 0.1);
             }
             pceUpdatePeriod = PeriodValue;
-            AutoBcg_limit = Math.Sqrt(500 / pceUpdatePeriod) * AutoBcg_limitSetting;
+            AutoBcg_limit = Math.Sqrt(500.0 / pceUpdatePeriod) * AutoBcg_limitSetting;
             return SetUpdatePeriod(ID, (short)TranslatedPeriodValue);
         }
 
@@ -3039,7 +3040,7 @@ namespace GalteTia.Device.Interface.Devices
                     UInt64 p1;
                     // Part 1 copies 5872 bytes from file offset 1296 to address 9488 in 32-byte
                     // blocks. A block whose bytes sum to 0x1FE0 (32 × 0xFF) is skipped as blank.
-                    // Write replies are not checked.
+                    // A write that gets no reply or an error reply stops the download.
                     for (i1 = 0, a1 = 9488; i1 < 5872; i1 += 32, a1 += 32)
                     {
                         data[0] = 0x00;
@@ -3063,6 +3064,13 @@ namespace GalteTia.Device.Interface.Devices
                         {
                             command = BuildPacket((byte)(4 + n1), SourceID, (byte)ID, 0, bCmdWriteMemory, data);
                             received = SendReceive(command, ref Length);
+                            if (received.Length <= 4 || received[3] == (byte)0x01)
+                            {
+                                PostTextBoxMessage(Color.Red, "error with Write Memory Command\n");
+                                ret = 25;
+                                this.ReadTimeout = OldTime;
+                                return ret;
+                            }
                         }
                     }
                     PostTextBoxMessage(Color.White, "Success\n");
@@ -3261,6 +3269,13 @@ namespace GalteTia.Device.Interface.Devices
                         {
                             command = BuildPacket((byte)(4 + n2), SourceID, (byte)ID, 0, bCmdWriteMemory, data);
                             received = SendReceive(command, ref Length);
+                            if (received.Length <= 4 || received[3] == (byte)0x01)
+                            {
+                                PostTextBoxMessage(Color.Red, "error with Write Memory Command\n");
+                                ret = 26;
+                                this.ReadTimeout = OldTime;
+                                return ret;
+                            }
                         }
                     }
 
@@ -3452,6 +3467,13 @@ namespace GalteTia.Device.Interface.Devices
                         {
                             command = BuildPacket((byte)(4 + n3), SourceID, (byte)ID, 0, bCmdWriteMemory, data);
                             received = SendReceive(command, ref Length);
+                            if (received.Length <= 4 || received[3] == (byte)0x01)
+                            {
+                                PostTextBoxMessage(Color.Red, "error with Write Memory Command\n");
+                                ret = 27;
+                                this.ReadTimeout = OldTime;
+                                return ret;
+                            }
                         }
                     }
 
