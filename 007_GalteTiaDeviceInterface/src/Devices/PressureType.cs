@@ -174,16 +174,16 @@ namespace GalteTia.Device.Interface.Devices
 
         /// <summary>
         /// UserEnteredPressure is read in CurrentUnits. The stored reading mPress is uncorrected.
-        /// If the converted user value is zero, the slope becomes infinite or NaN.
+        /// If the stored reading is zero, the slope becomes infinite or NaN.
         /// </summary>
         public void CalculatePressureCorrection(double UserEnteredPressure)
         {
             double pressConverted = ConvertPressure(UserEnteredPressure, mCurrentUnits, Constants.kilopascal);
-            // The offset is 4/7 of (raw − user) and the slope is 4/7 + 3/7·(raw/user). For raw 100
-            // and user 98, the offset is about 1.143 and the slope about 1.0131, so the corrected
-            // reading is about 102.45.
-            mPressureOffsetCorrection = 0.5714285714285714 * (mPress - pressConverted);
-            mRawPressSlopeCorrection = 0.5714285714285714 + 0.42857142857142855 * (mPress / pressConverted);
+            // The offset is 4/7 of (user − raw) and the slope is 4/7 + 3/7·(user/raw). For raw 100
+            // and user 98, the offset is about -1.143 and the slope about 0.9914, so the corrected
+            // reading is 98.
+            mPressureOffsetCorrection = 0.5714285714285714 * (pressConverted - mPress);
+            mRawPressSlopeCorrection = 0.5714285714285714 + 0.42857142857142855 * (pressConverted / mPress);
         }
     }
 }
