@@ -326,8 +326,7 @@ namespace GalteTia.Device.Interface.Devices
 
         /// <summary>
         /// The getter overwrites the array from UnitsCurrent, Units1 and Units2 and returns the
-        /// same array instance each time. A value stored only through the setter is therefore
-        /// replaced by the scalars on the next read.
+        /// same array instance each time. The setter writes the scalars as well.
         /// </summary>
         public int[] Units
         {
@@ -341,11 +340,10 @@ namespace GalteTia.Device.Interface.Devices
             set
             {
                 // The value must have at least three elements. A null value throws
-                // NullReferenceException, and a shorter one throws IndexOutOfRangeException. Only
-                // the array is written, never the scalar fields.
-                m_intUnits[0] = value[0];
-                m_intUnits[1] = value[1];
-                m_intUnits[2] = value[2];
+                // NullReferenceException, and a shorter one throws IndexOutOfRangeException.
+                m_intUnitsCurrent = m_intUnits[0] = value[0];
+                m_intUnits1 = m_intUnits[1] = value[1];
+                m_intUnits2 = m_intUnits[2] = value[2];
             }
         }
 
@@ -400,9 +398,9 @@ namespace GalteTia.Device.Interface.Devices
             }
             set
             {
-                m_intDelay[0] = value[0];
-                m_intDelay[1] = value[1];
-                m_intDelay[2] = value[2];
+                m_intDelayCurrent = m_intDelay[0] = value[0];
+                m_intDelay1 = m_intDelay[1] = value[1];
+                m_intDelay2 = m_intDelay[2] = value[2];
             }
         }
 
@@ -457,9 +455,9 @@ namespace GalteTia.Device.Interface.Devices
             }
             set
             {
-                m_intInterval[0] = value[0];
-                m_intInterval[1] = value[1];
-                m_intInterval[2] = value[2];
+                m_intIntervalCurrent = m_intInterval[0] = value[0];
+                m_intInterval1 = m_intInterval[1] = value[1];
+                m_intInterval2 = m_intInterval[2] = value[2];
             }
         }
 
@@ -514,9 +512,9 @@ namespace GalteTia.Device.Interface.Devices
             }
             set
             {
-                m_intDuration[0] = value[0];
-                m_intDuration[1] = value[1];
-                m_intDuration[2] = value[2];
+                m_intDurationCurrent = m_intDuration[0] = value[0];
+                m_intDuration1 = m_intDuration[1] = value[1];
+                m_intDuration2 = m_intDuration[2] = value[2];
             }
         }
 
