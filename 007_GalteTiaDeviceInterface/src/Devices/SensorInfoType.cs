@@ -145,9 +145,8 @@ namespace GalteTia.Device.Interface.Devices
         }
 
         /// <summary>
-        /// InData must hold at least 14 bytes. The two branches assign different fields for bytes
-        /// 6–9: pressure then internal temperature when swapping, and internal temperature then
-        /// pressure otherwise.
+        /// InData must hold at least 14 bytes. Both branches assign the same fields for bytes
+        /// 6–9: pressure then internal temperature.
         /// </summary>
         public void Copy(byte[] InData, bool ChangeEndian)
         {
@@ -186,18 +185,17 @@ namespace GalteTia.Device.Interface.Devices
                 tempByteConverter.byte2 = InData[5];
                 SetPlusFiveVolts(tempByteConverter.ushort1);
 
-                // These writes use byte3 to byte8 but still read ushort1, which is built from
-                // byte1 and byte2. How that behaves depends on ByteConverterType's layout.
-                tempByteConverter.byte3 = InData[6];
-                tempByteConverter.byte4 = InData[7];
-                InternalTemperature.InternalSendorDeviceCounts = tempByteConverter.ushort1;
-
-                tempByteConverter.byte5 = InData[8];
-                tempByteConverter.byte6 = InData[9];
+                // Each word is loaded into byte1 and byte2, from which ushort1 is built.
+                tempByteConverter.byte1 = InData[6];
+                tempByteConverter.byte2 = InData[7];
                 Pressure.DeviceCounts = tempByteConverter.ushort1;
 
-                tempByteConverter.byte7 = InData[10];
-                tempByteConverter.byte8 = InData[11];
+                tempByteConverter.byte1 = InData[8];
+                tempByteConverter.byte2 = InData[9];
+                InternalTemperature.InternalSendorDeviceCounts = tempByteConverter.ushort1;
+
+                tempByteConverter.byte1 = InData[10];
+                tempByteConverter.byte2 = InData[11];
                 ExternalTemperature.ExternalSensorDeviceCounts = tempByteConverter.ushort1;
 
                 tempByteConverter.byte1 = InData[12];
