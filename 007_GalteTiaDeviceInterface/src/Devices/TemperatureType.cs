@@ -142,14 +142,14 @@ namespace GalteTia.Device.Interface.Devices
         }
 
         /// <summary>
-        /// The correction is the stored reading minus the user's value in Celsius. Afterwards
+        /// The correction is the user's value in Celsius minus the stored reading. Afterwards
         /// Celsius = mTemp + correction. The user's units come from CurrentUnits, which must be set
         /// first.
         /// </summary>
         public void CalculateTemperatureCorrection(double UserEnteredTemperature)
         {
             double tempConverted = ConvertTemperature(UserEnteredTemperature, mCurrentUnits, Constants.Celsius);
-            mTempCorrection = mTemp - tempConverted;
+            mTempCorrection = tempConverted - mTemp;
         }
     }
 }
