@@ -247,9 +247,13 @@ namespace GalteTia.Device.Interface.Devices
 
 			set
 			{
-				// Unlike the other polar setters, this one leaves the calculated flags unchanged;
-				// cached Cartesian values are not refreshed from the new radius.
+				// Like the other polar setters, this one marks the polar values as the source of
+				// truth; X and Y are recomputed from the new radius on the next read.
+				this.CalculatePolarCoordinates();
 				this.m_decRadiusAbsolute_mm = (decimal)ThreeDSPosition.Offset.RadiusMm - (value * 10);
+
+				this.m_bCalculatedPolar = true;
+				this.m_bCalculatedCartesian = false;
 			}
 		}
 
@@ -515,6 +519,7 @@ namespace GalteTia.Device.Interface.Devices
 				}
 
 				this.CalculatePolarCoordinates();
+				m_bCalculatedCartesian = false;
 
 				switch (movementdirection)
 				{
@@ -1206,7 +1211,7 @@ namespace GalteTia.Device.Interface.Devices
 
 			this.Sensors.Copy(Position, ChangeEndian);
 			
-			// The extra four bytes at 100 to 103 (or 104 to 107 when byte order is swapped) are
+			// The extra four bytes at 100 to 103 (in either byte order) are
 			// read only when the update size was grown by 4, so a 100-byte record is never indexed
 			// past its end.
 			if (IncludeTPRDataInUpdate)
@@ -1216,10 +1221,10 @@ namespace GalteTia.Device.Interface.Devices
 				if (ChangeEndian)
 				{
 					Data.SetToDefault();
-					Data.byte1 = InData[107];
-					Data.byte2 = InData[106];
-					Data.byte3 = InData[105];
-					Data.byte4 = InData[104];
+					Data.byte1 = InData[103];
+					Data.byte2 = InData[102];
+					Data.byte3 = InData[101];
+					Data.byte4 = InData[100];
 					this.m_uiUltraSonicSensor = Data.uint1;
 				}
 				else
