@@ -776,7 +776,10 @@ namespace GalteTia.Device.Interface.Devices
                 positionWithOffsets = positionToMove;
             }
         
-            Move(positionWithOffsets);
+            if (!IsSuccess(Move(positionWithOffsets)))
+            {
+                throw new DeviceFailException("Move command failed.");
+            }
             while (!bMoveComplete)
             {
                 hwr = GetStatus();
@@ -1015,6 +1018,8 @@ namespace GalteTia.Device.Interface.Devices
             // the completion loop to wait on it.
             this.IsTableMoving = true;
 
+            try
+            {
             if (direction == TableLiftAxisDirection.Up)
             {
                 decMoveDuration_ms *= -1;
@@ -1057,8 +1062,11 @@ namespace GalteTia.Device.Interface.Devices
                     throw new DeviceFailException("Invalid return for GetStatus()");
                 }
             }
-
-            this.IsTableMoving = false;
+            }
+            finally
+            {
+                this.IsTableMoving = false;
+            }
         }
         #endregion
 
