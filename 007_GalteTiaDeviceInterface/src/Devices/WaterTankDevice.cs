@@ -948,6 +948,11 @@ namespace GalteTia.Device.Interface.Devices
                     }
                 }
             }
+            catch
+            {
+                bSuccess = false;
+                throw;
+            }
             finally
             {
                 //Close the port if there was a problem during the open process
