@@ -201,10 +201,10 @@ namespace CymeTia
           // items.
           edSvc.DropDownControl(listpanel);
           
-         // The new value is the sum of the checked members' values.
+         // The new value is the bitwise OR of the checked members' values.
          i_val = 0;
           foreach (CheckItem et in checklist.CheckedItems)
-            i_val+=et.value;
+            i_val|=et.value;
 
           return Enum.ToObject(context.PropertyDescriptor.PropertyType, i_val);
         }
