@@ -41,7 +41,8 @@ namespace FenleLor
             // Each call encodes the image again into a new stream. Without a prior call, GetData
             // writes nothing.
             this.myStream = new MemoryStream();
-            this.myImage.Save(this.myStream, this.myImage.RawFormat);
+            ImageFormat saveFormat = this.myImage.RawFormat.Equals(ImageFormat.MemoryBmp) ? ImageFormat.Bmp : this.myImage.RawFormat;
+            this.myImage.Save(this.myStream, saveFormat);
             return (Int32)this.myStream.Length;
         }
         /// <param name="Buffer">UNMANAGED POINTER TO BYTE BUFFER, SIZE AT LEAST (BUFFERSIZE+1)</param>
