@@ -110,6 +110,10 @@ namespace wPDF
                 Marshal.ReleaseComObject(aDefaultAttr);
             if (aLabelDef != null)
                 Marshal.ReleaseComObject(aLabelDef);
+            aMemo = null; aTextCursor = null; aCurrPar = null; aCurrParAttr = null; aCurrAttr = null;
+            aCurrSelAttr = null; aCurrStyle = null; aCurrStyleAttr = null; aPageSize = null; aCurrObj = null;
+            aCurrSelObj = null; aSpecialTextAttr = null; aPrintParameter = null; aActiveText = null; aCurrBand = null;
+            aCurrGroup = null; aCurrOpenObj = null; aPageSizeList = null; aDefaultAttr = null; aLabelDef = null;
         }
 
         internal IWPMemoInt Memo()
@@ -152,6 +156,8 @@ namespace wPDF
                 Marshal.ReleaseComObject(aDefaultAttr);
             if (aLabelDef != null)
                 Marshal.ReleaseComObject(aLabelDef);
+            aDefaultAttr = null;
+            aLabelDef = null;
         }
 
         public Int32 FindHeader(Int32 Range, string Name)
