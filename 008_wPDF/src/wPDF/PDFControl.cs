@@ -2275,6 +2275,8 @@ namespace wPDF
 					aPageBitmap.SetResolution(96, 96);
 					aCanvas = Graphics.FromImage(aPageBitmap);
 					aCanvas.ScaleTransform(2 * 72f / 96, 2 * 72f / 96);
+					// JPEG has no transparency, so the page bitmap starts white.
+					aCanvas.Clear(Color.White);
 				}
 				else
 				{
@@ -2282,10 +2284,9 @@ namespace wPDF
 					aMetafile = new Metafile(Reference, PageRect, MetafileFrameUnit.Pixel, EmfType.EmfOnly,  "Created by wPDF for .NET - www.component-home.example");
 					aCanvas = Graphics.FromImage(aMetafile);
 				}
-				// The canvas is cleared to white and marked as used, so even an untouched page
-				// canvas gets played into the page.
-				aCanvas.Clear(Color.White);
-				aCanvasUsed  = true;
+				// The canvas starts unused, so an untouched page canvas is not played into the
+				// page.
+				aCanvasUsed  = false;
 			}
 		}
         private void EndGraphic()
