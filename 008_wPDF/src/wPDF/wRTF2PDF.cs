@@ -233,6 +233,11 @@ using System.Runtime.InteropServices;
 			Command(20, 0);
 			// Keeps fEvents reachable up to this point, after the native side has let go of it.
 			GC.KeepAlive(fEvents);
+			if (iEvents != IntPtr.Zero)
+			{
+				Marshal.Release(iEvents);
+				iEvents = IntPtr.Zero;
+			}
 			fEvents=null;
 			cMemo1.ReleaseInts();
 			cMemo2.ReleaseInts();
