@@ -395,14 +395,14 @@ namespace GalteTia.RadonMonitor.GUI
                             // it back on.
                             e.HasMorePages = false;
 
-                            // Photos marked IncludePrint in either test's list switch on another
-                            // page, even though only the selected test's photos are printed later.
-                            foreach (TestPicture picture in pictures.Where(pic => pic.IncludePrint))
+                            // Photos after the cover index 0 marked IncludePrint in the printed
+                            // test's list switch on another page.
+                            foreach (TestPicture picture in pictures.Skip(1).Where(pic => pic.IncludePrint && 1 == numTest))
                             {
                                 e.HasMorePages = true;
                             }
 
-                            foreach (TestPicture picture in pictures2.Where(pic => pic.IncludePrint))
+                            foreach (TestPicture picture in pictures2.Skip(1).Where(pic => pic.IncludePrint && 2 == numTest))
                             {
                                 e.HasMorePages = true;
                             }
@@ -412,10 +412,9 @@ namespace GalteTia.RadonMonitor.GUI
                     {
                         if (1 == numTest)
                         {
-                            // mNextImageToPrint is kept between calls. Once it reaches the end of
-                            // the list, the indexing throws, the exception is logged and the job
-                            // ends.
-                            if (true == pictures[mNextImageToPrint].IncludePrint)
+                            // mNextImageToPrint is kept between calls. Slots past the end of the
+                            // list are empty.
+                            if (mNextImageToPrint < pictures.Count && true == pictures[mNextImageToPrint].IncludePrint)
                             {
                                 // A slot marked IncludePrint counts toward the two-per-page limit
                                 // even when its image is null.
@@ -496,7 +495,7 @@ namespace GalteTia.RadonMonitor.GUI
 
                             // Second slot on this sheet. The same placement and caption rules
                             // apply as for the first slot.
-                            if (true == pictures[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures.Count && true == pictures[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 Image image1 = pictures[mNextImageToPrint].TestPictureBox.Image;
@@ -561,7 +560,7 @@ namespace GalteTia.RadonMonitor.GUI
 
                             // Third slot on this sheet, reached only when fewer than two of the
                             // earlier slots were marked for printing.
-                            if (true == pictures[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures.Count && true == pictures[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 Image image2 = pictures[mNextImageToPrint].TestPictureBox.Image;
@@ -626,7 +625,7 @@ namespace GalteTia.RadonMonitor.GUI
                             }
 
                             // Fourth and last slot on this sheet.
-                            if (true == pictures[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures.Count && true == pictures[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 Image image3 = pictures[mNextImageToPrint].TestPictureBox.Image;
@@ -690,7 +689,7 @@ namespace GalteTia.RadonMonitor.GUI
                                 return;
                             }
 
-                            if (true == pictures[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures.Count && true == pictures[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 Image image4 = pictures[mNextImageToPrint].TestPictureBox.Image;
@@ -761,7 +760,7 @@ namespace GalteTia.RadonMonitor.GUI
                         {
                             // Same four-slot layout as above, applied to the second test's
                             // pictures and sharing the same mNextImageToPrint counter.
-                            if (true == pictures2[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures2.Count && true == pictures2[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 var image5 = pictures2[mNextImageToPrint].TestPictureBox.Image;
@@ -825,7 +824,7 @@ namespace GalteTia.RadonMonitor.GUI
                                 return;
                             }
 
-                            if (true == pictures2[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures2.Count && true == pictures2[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 var image6 = pictures2[mNextImageToPrint].TestPictureBox.Image;
@@ -889,7 +888,7 @@ namespace GalteTia.RadonMonitor.GUI
                                 return;
                             }
 
-                            if (true == pictures2[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures2.Count && true == pictures2[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 var image7 = pictures2[mNextImageToPrint].TestPictureBox.Image;
@@ -953,7 +952,7 @@ namespace GalteTia.RadonMonitor.GUI
                                 return;
                             }
 
-                            if (true == pictures2[mNextImageToPrint].IncludePrint)
+                            if (mNextImageToPrint < pictures2.Count && true == pictures2[mNextImageToPrint].IncludePrint)
                             {
                                 itemsPrinted++;
                                 var image8 = pictures2[mNextImageToPrint].TestPictureBox.Image;
