@@ -55,15 +55,15 @@ namespace RadonMonitor.Tests
                 Assert.All(pages, page => Assert.True(Ink(page, Color.Black) > 0));
             }
 
+            // A picture of Test 2 adds no page to the Test 1 report: it ends on the radon warning.
+            var picture = RedPicture();
+            Call(form, "AddPicture", Get<CustomerInfo>(form, "CustomerInfoTest2"), picture);
+            Assert.True(Ink(PrintPages(form, "EventPrintCustomerReport", out _).Last(), Color.Black) > 0);
+            Set(form, "mNextPageNumber", 0);
+            Set(form, "mNextImageToPrint", 1);
+
             // Customer report for Test 1 with a cover picture and one more picture.
             var customer = Get<CustomerInfo>(form, "CustomerInfoTest1");
-            var picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-            using (var red = new Bitmap(40, 30))
-            {
-                using (var graphics = Graphics.FromImage(red))
-                    graphics.Clear(Color.Red);
-                red.Save(picture);
-            }
             Call(form, "AddPicture", customer, picture);
             Call(form, "AddPicture", customer, picture);
 
@@ -96,6 +96,26 @@ namespace RadonMonitor.Tests
             // Page 1, the summary and chart, the readings and the radon information.
             Assert.Equal(4, Regex.Matches(text, @"/Type\s*/Page\b(?!s)").Count);
             Assert.Equal(4, Regex.Matches(text, @"/Subtype\s*/Image").Count);
+
+            // A picture of Test 2, or a Test 1 cover picture alone, adds no page to the Test 1 PDF.
+            Call(locked, "AddPicture", Get<CustomerInfo>(locked, "CustomerInfoTest2"), RedPicture());
+            Call(locked, "AddPicture", Get<CustomerInfo>(locked, "CustomerInfoTest1"), RedPicture());
+            Call(locked, "EventPrintPDF", locked, EventArgs.Empty);
+            text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(pdf));
+            File.Delete(pdf);
+            Assert.Equal(4, Regex.Matches(text, @"/Type\s*/Page\b(?!s)").Count);
+        }
+
+        private static string RedPicture()
+        {
+            var picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            using (var red = new Bitmap(40, 30))
+            {
+                using (var graphics = Graphics.FromImage(red))
+                    graphics.Clear(Color.Red);
+                red.Save(picture);
+            }
+            return picture;
         }
 
         /// <summary>A form after Get Data from a simulated monitor, saved with customer details.</summary>

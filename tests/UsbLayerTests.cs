@@ -94,6 +94,20 @@ namespace RadonMonitor.Tests
             Assert.Equal(new byte[] { 0xAA, 0xBB }, blocks[0x9000]);
             Assert.Equal(new byte[] { 6, 0, 21, 0 }, blocks[0x80FD]);
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, blocks[0x8000]);
+
+            // A run that goes on past the checksum address with no new address marker.
+            File.WriteAllText(file, "@80F8\n01 02 03 04\n05 06 07 08\n09 0A\nq\n");
+            firmware = new Radon1030.Radon1030File(0x8100);
+            firmware.LoadFromFile(file);
+            blocks = firmware.ToDictionary(b => b.Address, b => b.DataBlock);
+            Assert.Equal(new byte[] { 9, 10 }, blocks[0x8100]);
+            Assert.Equal(new byte[] { 8, 0, 36, 0 }, blocks[0x80FD]);
+
+            // RAM loader records out of address order still fill one block for each address.
+            File.WriteAllText(file, "@1200\nAA\n@1100\nC0 DE\n@1180\n11\n@1201\nBB\nq\n");
+            Radon1030.Radon1030RAMFile loader = new Radon1030.Radon1030RAMFile();
+            loader.LoadFromFile(file);
+            Assert.Equal(new byte[] { 0xAA, 0xBB }, loader.Single(b => b.Address == 0x1200).DataBlock.Take(2));
         }
 
         [Fact]
@@ -205,6 +219,10 @@ namespace RadonMonitor.Tests
             Assert.False(device.IsDeviceConnected());
             Exception error = Assert.Throws<Exception>(() => device.Open(null, "RM1", 0));
             Assert.Contains("FT_DEVICE_NOT_FOUND", error.Message);
+
+            // A device that answers the unit-id request with text is passed over.
+            Attach(Monitor.Replace("RM1", "RM2") + "unitid: XYZ\n", Monitor);
+            Assert.True(device.IsDeviceConnected());
         }
 
         /// <summary>
