@@ -4,10 +4,10 @@
 # server (Xvfb, 1280x1024).
 set -euo pipefail
 root="$(cd "$(dirname "$0")" && pwd)"
-dotnet build "$root/005_GalteTiaRadonMonitorGUI/GalteTia.RadonMonitor.GUI.csproj" -nologo -v q
+dotnet build "$root/GalteTia.RadonMonitor.GUI/GalteTia.RadonMonitor.GUI.csproj" -nologo -v q
 export FTD2XX_SIMULATED_DEVICES="${FTD2XX_SIMULATED_DEVICES:-$root/stubs/monitors}"
 export MONO_IOMAP=all
-cd "$root/005_GalteTiaRadonMonitorGUI/bin/Debug"
+cd "$root/GalteTia.RadonMonitor.GUI/bin/Debug"
 if [ -n "${DISPLAY:-}" ]; then
     exec mono GalteTia.RadonMonitor.GUI.exe
 fi

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the native PDF engine wPDFControl03.DLL that the wPDF wrapper (008_wPDF) calls.
+ * Stand-in for the native PDF engine wPDFControl03.DLL that the wPDF wrapper calls.
  * It is a plain renderer, not that engine: it exports only the WPDF_* entry points PDFControl
  * calls on its save path, and the four user32/gdi32 calls PDFControl makes (GetDC, ReleaseDC,
  * GetDeviceCaps, DeleteEnhMetaFile); Mono maps those DLL names here through wPDF.dll.config.
