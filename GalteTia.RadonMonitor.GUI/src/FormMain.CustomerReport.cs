@@ -361,11 +361,11 @@ namespace GalteTia.RadonMonitor.GUI
                                 // Prints the column header and the first batch of lines. The ref
                                 // arguments keep the next index, the remaining count and the "more
                                 // lines" flag in fields that last from one page call to the next.
-                                GetTestHeaderDetails(mTest1, m_colMeasurementsTest1, ref mRemaingItemsToPrintTest1, ref mRemainingLineItemsTest1, ref mNextIndextoPrintTest1, e);
+                                GetTestHeaderDetails(mTest1, m_colMeasurementsTest1, ref mRemainingItemsToPrintTest1, ref mRemainingLineItemsTest1, ref mNextIndextoPrintTest1, e);
                                 mNextPageNumber = 4;
                                 break;
                             case 2:
-                                GetTestHeaderDetails(mTest2, m_colMeasurementsTest2, ref mRemaingItemsToPrintTest2, ref mRemainingLineItemsTest2, ref mNextIndextoPrintTest2, e);
+                                GetTestHeaderDetails(mTest2, m_colMeasurementsTest2, ref mRemainingItemsToPrintTest2, ref mRemainingLineItemsTest2, ref mNextIndextoPrintTest2, e);
                                 mNextPageNumber = 4;
                                 break;
                         }
@@ -377,13 +377,13 @@ namespace GalteTia.RadonMonitor.GUI
                         // photos.
                         if (mRemainingLineItemsTest1)
                         {
-                            // GetRemainintLineItems keeps the page number at 4 itself, so this
+                            // GetRemainingLineItems keeps the page number at 4 itself, so this
                             // branch repeats until the flag turns false.
-                            GetRemainintLineItems(mTest1, m_colMeasurementsTest1, ref mNextIndextoPrintTest1, ref mRemaingItemsToPrintTest1, ref mRemainingLineItemsTest1, e);
+                            GetRemainingLineItems(mTest1, m_colMeasurementsTest1, ref mNextIndextoPrintTest1, ref mRemainingItemsToPrintTest1, ref mRemainingLineItemsTest1, e);
                         }
                         else if (mRemainingLineItemsTest2)
                         {
-                            GetRemainintLineItems(mTest2, m_colMeasurementsTest2, ref mNextIndextoPrintTest2, ref mRemaingItemsToPrintTest2, ref mRemainingLineItemsTest2, e);
+                            GetRemainingLineItems(mTest2, m_colMeasurementsTest2, ref mNextIndextoPrintTest2, ref mRemainingItemsToPrintTest2, ref mRemainingLineItemsTest2, e);
                         }
                         else
                         {
@@ -1039,7 +1039,7 @@ namespace GalteTia.RadonMonitor.GUI
         /// are done it also prints the overall and EPA averages. The three ref values carry the
         /// position across PrintPage calls and are reset once the test has finished.
         /// </summary>
-        private void GetRemainintLineItems(
+        private void GetRemainingLineItems(
             TestResults results,
             TestResults.MeasurementDataCollection measurements,
             ref int nextIndex,

@@ -247,10 +247,10 @@ namespace GalteTia.RadonMonitor.GUI
                             mTop = Convert.ToInt16(e.MarginBounds.Y);
                             mWidth = Convert.ToInt16(e.MarginBounds.Width * 0.8);
                             mHeight = Convert.ToInt16(e.MarginBounds.Height * 0.35);
-                            Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                            Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
 
                             pdfControl1.StartPage();
-                            pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                            pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                         }
 
 
@@ -444,12 +444,12 @@ namespace GalteTia.RadonMonitor.GUI
                     switch (mAttachedTo)
                     {
                         case 1:
-                            GetTestHeaderDetailsPDF(mTest1, m_colMeasurementsTest1, ref mRemaingItemsToPrintTest1, ref mRemainingLineItemsTest1, ref mNextIndextoPrintTest1, e, pdfControl1);
+                            GetTestHeaderDetailsPDF(mTest1, m_colMeasurementsTest1, ref mRemainingItemsToPrintTest1, ref mRemainingLineItemsTest1, ref mNextIndextoPrintTest1, e, pdfControl1);
                             mNextPageNumber = 4;
                             break;
 
                         case 2:
-                            GetTestHeaderDetailsPDF(mTest2, m_colMeasurementsTest2, ref mRemaingItemsToPrintTest2, ref mRemainingLineItemsTest2, ref mNextIndextoPrintTest2, e, pdfControl1);
+                            GetTestHeaderDetailsPDF(mTest2, m_colMeasurementsTest2, ref mRemainingItemsToPrintTest2, ref mRemainingLineItemsTest2, ref mNextIndextoPrintTest2, e, pdfControl1);
                             mNextPageNumber = 4;
                             break;
                     }
@@ -468,11 +468,11 @@ namespace GalteTia.RadonMonitor.GUI
 
                     // Test 1 rows are checked before test 2 rows. While either remaining flag is
                     // set, each call draws one page of rows and returns with the state still at 4.
-                    // GetRemainintLineItemsPDF advances the index and clears the flag, so the
+                    // GetRemainingLineItemsPDF advances the index and clears the flag, so the
                     // radon warning is drawn only after no rows are left.
                     if (mRemainingLineItemsTest1)
                     {
-                        this.GetRemainintLineItemsPDF(mTest1, m_colMeasurementsTest1, ref mNextIndextoPrintTest1, ref mRemaingItemsToPrintTest1, ref mRemainingLineItemsTest1, e, pdfControl1);
+                        this.GetRemainingLineItemsPDF(mTest1, m_colMeasurementsTest1, ref mNextIndextoPrintTest1, ref mRemainingItemsToPrintTest1, ref mRemainingLineItemsTest1, e, pdfControl1);
                         // Returns before the EndPage below, so this path does not close the page
                         // here.
                         return;
@@ -480,7 +480,7 @@ namespace GalteTia.RadonMonitor.GUI
 
                     else if (mRemainingLineItemsTest2)
                     {
-                        this.GetRemainintLineItemsPDF(mTest2, m_colMeasurementsTest2, ref mNextIndextoPrintTest2, ref mRemaingItemsToPrintTest2, ref mRemainingLineItemsTest2, e, pdfControl1);
+                        this.GetRemainingLineItemsPDF(mTest2, m_colMeasurementsTest2, ref mNextIndextoPrintTest2, ref mRemainingItemsToPrintTest2, ref mRemainingLineItemsTest2, e, pdfControl1);
                         return;
                     }
 
@@ -555,10 +555,10 @@ namespace GalteTia.RadonMonitor.GUI
 
 
                                 }
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
 
 
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -623,8 +623,8 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -685,8 +685,8 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
 
                                 Y += mHeight;
 
@@ -747,8 +747,8 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -808,8 +808,8 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -879,8 +879,8 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -940,9 +940,9 @@ namespace GalteTia.RadonMonitor.GUI
 
 
                                 }
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
 
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -1001,70 +1001,8 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
-                                Y += mHeight;
-
-
-
-
-                                if (CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text.Length > 0)
-                                {
-                                    nSpacingLine = 30;
-                                    Y = Y + nSpacingLine;
-
-                                    strLine = CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text;
-                                    Font nFonttitle = new Font("Arial", 11, FontStyle.Bold, GraphicsUnit.Point, 0);
-
-                                    pdfControl1.Canvas.DrawString(strLine, nFonttitle, Brushes.Black, X, Y, new StringFormat());
-
-                                }
-
-
-
-
-                            }
-
-                        }
-                        mNextImageToPrint++;
-                        if (nPictures >= 2)
-                        {
-                            mNextPageNumber++;
-                            e.HasMorePages = true;
-                            pdfControl1.EndPage();
-                            return;
-                        }
-
-
-                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
-                        {
-                            nPictures++;
-                            p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
-                            if (null != p)
-                            {
-                                mLeft = Convert.ToInt16(e.MarginBounds.X * 1.65);
-                                mTop = Convert.ToInt16(e.MarginBounds.Y);
-                                mWidth = Convert.ToInt16(e.MarginBounds.Width * 0.8);
-                                mHeight = Convert.ToInt16(e.MarginBounds.Height * 0.35);
-
-                                if (0 == (int)Y)
-                                {
-                                    Y = mTop;
-                                    X = mLeft;
-                                }
-                                else
-                                {
-
-                                    nSpacingLine = 30;
-                                    Y += nSpacingLine;
-
-                                    mTop = Convert.ToInt16(Y);
-
-
-                                }
-
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 
@@ -1125,8 +1063,70 @@ namespace GalteTia.RadonMonitor.GUI
 
                                 }
 
-                                Rectangle DestotationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
-                                pdfControl1.Canvas.DrawImage(p, DestotationRectangle);
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
+                                Y += mHeight;
+
+
+
+
+                                if (CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text.Length > 0)
+                                {
+                                    nSpacingLine = 30;
+                                    Y = Y + nSpacingLine;
+
+                                    strLine = CustomerTestBPictures[mNextImageToPrint].CaptionLabel.Text;
+                                    Font nFonttitle = new Font("Arial", 11, FontStyle.Bold, GraphicsUnit.Point, 0);
+
+                                    pdfControl1.Canvas.DrawString(strLine, nFonttitle, Brushes.Black, X, Y, new StringFormat());
+
+                                }
+
+
+
+
+                            }
+
+                        }
+                        mNextImageToPrint++;
+                        if (nPictures >= 2)
+                        {
+                            mNextPageNumber++;
+                            e.HasMorePages = true;
+                            pdfControl1.EndPage();
+                            return;
+                        }
+
+
+                        if (mNextImageToPrint < CustomerTestBPictures.Count && CustomerTestBPictures[mNextImageToPrint].IncludePrint)
+                        {
+                            nPictures++;
+                            p = CustomerTestBPictures[mNextImageToPrint].TestPictureBox.Image;
+                            if (null != p)
+                            {
+                                mLeft = Convert.ToInt16(e.MarginBounds.X * 1.65);
+                                mTop = Convert.ToInt16(e.MarginBounds.Y);
+                                mWidth = Convert.ToInt16(e.MarginBounds.Width * 0.8);
+                                mHeight = Convert.ToInt16(e.MarginBounds.Height * 0.35);
+
+                                if (0 == (int)Y)
+                                {
+                                    Y = mTop;
+                                    X = mLeft;
+                                }
+                                else
+                                {
+
+                                    nSpacingLine = 30;
+                                    Y += nSpacingLine;
+
+                                    mTop = Convert.ToInt16(Y);
+
+
+                                }
+
+                                Rectangle DestinationRectangle = new Rectangle(mLeft, mTop, mWidth, mHeight);
+                                pdfControl1.Canvas.DrawImage(p, DestinationRectangle);
                                 Y += mHeight;
 
 

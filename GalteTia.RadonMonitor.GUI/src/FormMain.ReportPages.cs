@@ -20,7 +20,7 @@ namespace GalteTia.RadonMonitor.GUI
         /// nextIndex and consuming up to one page's worth of itemsRemaining. Only continuation
         /// pages reach this method, since the header page is drawn by GetTestHeaderDetailsPDF.
         /// </summary>
-        private void GetRemainintLineItemsPDF(TestResults results, TestResults.MeasurementDataCollection measurements, ref int nextIndex, ref int itemsRemaining,
+        private void GetRemainingLineItemsPDF(TestResults results, TestResults.MeasurementDataCollection measurements, ref int nextIndex, ref int itemsRemaining,
                       ref bool itemsRemainingBool, PrintPageEventArgs pe, PDFControl e)
         {
             Font printFooter = new Font("Courier New", 10, FontStyle.Bold);
@@ -350,7 +350,7 @@ namespace GalteTia.RadonMonitor.GUI
             if (remainingItemsBool)
             {
                 // This is the index just after the last printed row, ready for
-                // GetRemainintLineItemsPDF.
+                // GetRemainingLineItemsPDF.
                 nextIndex = ++currentItem;
             }
             else

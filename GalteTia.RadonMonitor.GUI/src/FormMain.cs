@@ -37,8 +37,8 @@ namespace GalteTia.RadonMonitor.GUI
         private string mPathToRawData;
 
         private bool mPrintCoverPage;
-        private int mRemaingItemsToPrintTest1;
-        private int mRemaingItemsToPrintTest2;
+        private int mRemainingItemsToPrintTest1;
+        private int mRemainingItemsToPrintTest2;
         private bool mRemainingLineItemsTest1;
         private bool mRemainingLineItemsTest2;
         private TestResults mTest1;
