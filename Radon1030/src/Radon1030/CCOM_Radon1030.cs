@@ -121,7 +121,7 @@ namespace Radon1030
                     m_u32CurrentAddress += (uint)u8LineBytes.Length;
                     // Data length is the highest fill index reached so far, cast to ushort, so a
                     // main area over 65535 bytes wraps.
-                    m_u16DataLength = (ushort)Math.Max((uint)m_u16DataLength, m_u32CurrentIndex);
+                    m_u16DataLength = (ushort)Math.Max(m_u16DataLength, m_u32CurrentIndex);
                 }
                 else
                 {
