@@ -1020,48 +1020,48 @@ namespace GalteTia.Device.Interface.Devices
 
             try
             {
-            if (direction == TableLiftAxisDirection.Up)
-            {
-                decMoveDuration_ms *= -1;
-            }
-
-            MoveTable(TableMoveFormat.Absolute, (ThreeDWaterTankDevice.TableMovementAxis)128, decMoveDuration_ms);
-
-            bool bMoveComplete = false;
-            CommandReturn hwr = CommandReturn.NotSuccessful;
-
-            while (!bMoveComplete)
-            {
-                hwr = GetStatus();
-                if (hwr == CommandReturn.DataReturned)
+                if (direction == TableLiftAxisDirection.Up)
                 {
-                    if (DeviceInfo.MotionTimeout())
+                    decMoveDuration_ms *= -1;
+                }
+
+                MoveTable(TableMoveFormat.Absolute, (ThreeDWaterTankDevice.TableMovementAxis)128, decMoveDuration_ms);
+
+                bool bMoveComplete = false;
+                CommandReturn hwr = CommandReturn.NotSuccessful;
+
+                while (!bMoveComplete)
+                {
+                    hwr = GetStatus();
+                    if (hwr == CommandReturn.DataReturned)
                     {
-                        throw new ThreeDSMotionTimeoutException(GetMotionErrorDetails());
-                    }
-                    else if (DeviceInfo.MotionComplete())
-                    {
-                        bMoveComplete = true;
-                    }
-                    else if (DeviceInfo.PendentOn())
-                    {
-                        throw new ThreeDSDeviceNotReadyException("Pendant is on");
-                    }
-                    else if (!this.IsMoving)
-                    {
-                        bMoveComplete = true;
+                        if (DeviceInfo.MotionTimeout())
+                        {
+                            throw new ThreeDSMotionTimeoutException(GetMotionErrorDetails());
+                        }
+                        else if (DeviceInfo.MotionComplete())
+                        {
+                            bMoveComplete = true;
+                        }
+                        else if (DeviceInfo.PendentOn())
+                        {
+                            throw new ThreeDSDeviceNotReadyException("Pendant is on");
+                        }
+                        else if (!this.IsMoving)
+                        {
+                            bMoveComplete = true;
+                        }
+                        else
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(100);
+                        }
                     }
                     else
                     {
-                        Application.DoEvents();
-                        Thread.Sleep(100);
+                        throw new DeviceFailException("Invalid return for GetStatus()");
                     }
                 }
-                else
-                {
-                    throw new DeviceFailException("Invalid return for GetStatus()");
-                }
-            }
             }
             finally
             {
