@@ -17,16 +17,32 @@ using Xunit;
 namespace RadonMonitor.Tests
 {
     /// <summary>The report jobs of the main window: save, open, print pages and PDF.</summary>
-    public class ReportTests
+    public class ReportTests : IDisposable
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        // Disposing a form stops its USB notifier, which would otherwise go on reacting to the
+        // devices later tests attach.
+        private readonly List<FormMain> m_Forms = new List<FormMain>();
+
+        public void Dispose()
+        {
+            m_Forms.ForEach(form => form.Dispose());
+        }
+
+        private FormMain NewForm()
+        {
+            var form = new FormMain();
+            m_Forms.Add(form);
+            return form;
+        }
 
         [Fact]
         public void SavedReportOpensBackToTheSameValuesAndOtherFilesAreRefused()
         {
             var form = DownloadedForm(out var report);
             Assert.Equal("11", Get<TestSummary>(form, "Test1Summary").MeasurementsLabel.Text);
-            var opened = new FormMain();
+            var opened = NewForm();
 
             Assert.True((bool)Call(opened, "OpenReport", report));
             Assert.Equal(Shown(form), Shown(opened));
@@ -34,7 +50,7 @@ namespace RadonMonitor.Tests
 
             var other = Path.GetTempFileName();
             File.WriteAllText(other, "Serial Number:\t1234\r\nnot a report\r\n");
-            var fresh = new FormMain();
+            var fresh = NewForm();
             Assert.False((bool)Call(fresh, "OpenReport", other));
             Assert.False(Get<bool>(fresh, "mAllowPrinting"));
         }
@@ -85,7 +101,7 @@ namespace RadonMonitor.Tests
             File.Delete(pdf);
 
             Assert.True(PrinterSettings.InstalledPrinters.Count > 0, "Save PDF runs its pages through the installed printer (see README: CUPS printer)");
-            var locked = new FormMain();
+            var locked = NewForm();
             WithMessageBoxesClosed(() => Call(locked, "EventPrintPDF", locked, EventArgs.Empty));
             Assert.False(File.Exists(pdf));
 
@@ -119,7 +135,7 @@ namespace RadonMonitor.Tests
         }
 
         /// <summary>A form after Get Data from a simulated monitor, saved with customer details.</summary>
-        private static FormMain DownloadedForm(out string report)
+        private FormMain DownloadedForm(out string report)
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -129,7 +145,7 @@ namespace RadonMonitor.Tests
             File.Copy(monitor, Path.Combine(folder, Path.GetFileName(monitor)));
             FTD2XX_NET.FTDI.SimulatedDevicesFolder = folder;
 
-            var form = new FormMain();
+            var form = NewForm();
             Call(form, "EventGettDeviceData", form, EventArgs.Empty);
             var customer = Get<CustomerInfo>(form, "CustomerInfoTest1");
             customer.SiteNameTextBox.Text = "Jones";
