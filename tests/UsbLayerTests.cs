@@ -178,6 +178,8 @@ namespace RadonMonitor.Tests
             FirmwareFileList files = new FirmwareFileList();
             files.Add(loader, FirmwareFile.RADON_DETECTOR_RAMLOADER, 1);
             files.Add(app, FirmwareFile.RADON_DETECTOR1_APP, 24);
+            // No controller loader is listed, so the controller image is not flashed.
+            files.Add(app, FirmwareFile.RADON_CONTROLBOARD_APP, 113);
             Radon1030Device device = new Radon1030Device();
             Assert.True(device.IsDeviceConnected());
             bool? success = null;
@@ -206,6 +208,39 @@ namespace RadonMonitor.Tests
             for (int i = 0; i < 5000; i++)
             {
                 Assert.Equal("RM1", device.GetDeviceSerialNumber());
+            }
+        }
+
+        [Fact]
+        public void EachPortReadsOnlyItsOwnMonitorsRepliesSinceItsLastPurge()
+        {
+            Attach(Monitor, Monitor.Replace("RM1", "RM2"));
+            FTDIUSBComm first = new FTDIUSBComm(), second = new FTDIUSBComm();
+            CommProtocol firstProtocol = new CommProtocol(first) { CurrentProtocol = eProtocol.Five };
+            CommProtocol secondProtocol = new CommProtocol(second) { CurrentProtocol = eProtocol.Five };
+            // Read requests for the serial number (0x21) and the unit id (0x20).
+            byte[] serial = firstProtocol.BuildPacketV5(0, 0x21, CommProtocol.RADON_CONTROL_READING, 0, null);
+            byte[] unitId = firstProtocol.BuildPacketV5(0, 0x20, CommProtocol.RADON_CONTROL_READING, 0, null);
+            Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_OK, first.OpenBySerialNumber("RM1"));
+            Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_OK, second.OpenBySerialNumber("RM2"));
+            try
+            {
+                second.Send(serial);
+                Assert.True(SpinWait.SpinUntil(() => second.BufferLength > 0, 5000));
+                first.Send(serial);
+                Assert.Equal("RM1", System.Text.Encoding.ASCII.GetString(firstProtocol.ReceiveAFrame()));
+                Assert.Equal("RM2", System.Text.Encoding.ASCII.GetString(secondProtocol.ReceiveAFrame()));
+
+                first.Send(unitId);
+                Assert.True(SpinWait.SpinUntil(() => first.BufferLength > 0, 5000));
+                first.Purge();
+                first.Send(serial);
+                Assert.Equal("RM1", System.Text.Encoding.ASCII.GetString(firstProtocol.ReceiveAFrame()));
+            }
+            finally
+            {
+                first.Close();
+                second.Close();
             }
         }
 

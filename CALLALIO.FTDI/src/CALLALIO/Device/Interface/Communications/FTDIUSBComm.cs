@@ -30,10 +30,10 @@ namespace CALLALIO.Device.Interface.Communications
         private int m_intReadTimeOut = 1000;
         private int m_intWriteTimeOut = 1000;
         /// <summary>
-        /// This is static, so every FTDIUSBComm instance shares one receive queue; bytes from two
-        /// open adapters would interleave.
+        /// Each FTDIUSBComm instance has its own receive queue, so two open adapters never mix
+        /// their bytes.
         /// </summary>
-        private static Queue<byte> m_queueInternalBuffer = new Queue<byte>();
+        private Queue<byte> m_queueInternalBuffer = new Queue<byte>();
 
         /// <summary>
         /// Signalled by the driver when bytes arrive (FT_EVENT_RXCHAR); it wakes the receive
@@ -403,7 +403,7 @@ namespace CALLALIO.Device.Interface.Communications
         /// <returns></returns>
         public int Read(byte[] OutBuffer, int intBytesToRead)
         {
-            // Drains the shared queue, waiting in 50 ms slices. Gives up after 30 waits that
+            // Drains the receive queue, waiting in 50 ms slices. Gives up after 30 waits that
             // receive no event (about 1.5 s in total), regardless of ReadTimeout. Returns the
             // count read, which may be short.
             int i32BytesRead = 0;
@@ -468,17 +468,21 @@ namespace CALLALIO.Device.Interface.Communications
         }
 
         /// <summary>
-        /// Purge flushes all connection
+        /// Purge flushes all connection, and the bytes already moved into the receive queue
         /// </summary>
         public void Purge()
         {
             base.Purge(FTD2XX_NET.FTDI.FT_PURGE.FT_PURGE_RX | FTD2XX_NET.FTDI.FT_PURGE.FT_PURGE_TX);
+            lock (m_queueInternalBuffer)
+            {
+                m_queueInternalBuffer.Clear();
+            }
         }
         #endregion
 
         #region Data Receive
         /// <summary>
-        /// Runs until Close. Each wake-up reads everything the driver holds into the shared queue.
+        /// Runs until Close. Each wake-up reads everything the driver holds into the receive queue.
         /// </summary>
         private void ReadRX_EventThread()
         {

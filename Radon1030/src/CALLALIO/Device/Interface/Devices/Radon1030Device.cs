@@ -602,14 +602,18 @@ namespace CALLALIO.Device.Interface.Devices
                 }
 
                 // This replaces the detector loader with the controller loader. If no controller
-                // loader is listed, the controller steps reuse the loader already held in
-                // RadonRAMFile.
+                // loader is listed, RadonRAMFile is emptied, so the controller steps are skipped
+                // rather than run with the detector loader.
                 if (false == string.IsNullOrEmpty(RadonControlLdrFileName))
                 {
                     if (0 == RadonRAMFile.LoadFromFile(RadonControlLdrFileName))
                     {
                         return;
                     }
+                }
+                else
+                {
+                    RadonRAMFile.Clear();
                 }
 
                 if ((false == string.IsNullOrEmpty(RadonControlAppFileName)) && (0 < RadonRAMFile.Count))
