@@ -78,6 +78,25 @@ namespace RadonMonitor.Tests
         }
 
         [Fact]
+        public void DecodesAnUpdateTheSameInEitherByteOrder()
+        {
+            // Offset and width of each LowCurrent field; HighSensitivity shares them up to byte 67.
+            int[] fields = { 4, 4, 8, 8, 16, 4, 20, 4, 24, 4, 28, 8, 36, 4, 40, 4, 44, 4, 48, 4, 52, 8, 60, 8, 68, 4, 72, 4 };
+            byte[] little = Enumerable.Range(0, 78).Select(i => (byte)(i * 37 + 11)).ToArray();
+            byte[] big = (byte[])little.Clone();
+            for (int f = 0; f < fields.Length; f += 2)
+                Array.Reverse(big, fields[f], fields[f + 1]);
+
+            foreach (PCEMeasurementMode mode in new[] { PCEMeasurementMode.LowCurrent, PCEMeasurementMode.HighSensitivity })
+            {
+                PCEUpdate fromBig = new PCEUpdate(mode), fromLittle = new PCEUpdate(mode);
+                fromBig.Copy(big, true, null);
+                fromLittle.Copy(little, false, null);
+                Assert.Equal(fromBig.Text, fromLittle.Text);
+            }
+        }
+
+        [Fact]
         public void GetsAndSetsElectrometerSettingsConstantsAndKLValues()
         {
             PCElectrometerDevice pce = OpenElectrometer();
@@ -166,6 +185,10 @@ namespace RadonMonitor.Tests
             ThreeDSPosition position = (ThreeDSPosition)tank.GetCurrentPosition();
             Assert.Equal(new[] { 5m, 0m, 12m }, new[] { position.X_cm, position.Y_cm, position.Z_cm });
             Assert.Equal(WaterTankDevice.MovementSpeed.Fast, tank.GetSpeed(WaterTankDevice.MovementAxis.Depth));
+
+            // Bit 24 of the tank's 32-bit status word marks its TPR calibration invalid.
+            tank.DeviceInfo.ApplicationSpecificErrorStatusBits = 0x0100;
+            Assert.False(tank.IsValidTPRCalibration);
         }
 
         [Fact]

@@ -356,12 +356,12 @@ namespace GalteTia.Device.Interface.Devices
 
         #region IVD NEW
         /// <summary>
-        /// 0x1000000 lies above bit 15. A UInt16 word can never hold it, so this always returns
-        /// false.
+        /// Bit 24 of the 32-bit status word, which is bit 8 (0x0100) of its upper half, the
+        /// application-specific word.
         /// </summary>
         public bool InvalidTPRCalibration()
         {
-            if ((FieldPredefinedErrorStatusBits & 0x1000000) == 0x1000000)
+            if ((FieldApplicationSpecificErrorStatusBits & 0x0100) == 0x0100)
             {
                 return true;
             }

@@ -731,15 +731,15 @@ namespace GalteTia.Device.Interface.Devices
                 i4.byte6 = InData[13];
                 i4.byte7 = InData[14];
                 i4.byte8 = InData[15];
-                m_lChannel0TotalMeasurement = i4.int1;
-                m_lChannel0TotalMeasurementCorrected = i4.int1;
+                m_lChannel0TotalMeasurement = i4.long1;
+                m_lChannel0TotalMeasurementCorrected = i4.long1;
 
                 i4.SetToDefault();
                 i4.byte1 = InData[16];
                 i4.byte2 = InData[17];
-                i4.byte1 = InData[18];
-                i4.byte2 = InData[19];
-                m_uiChannel0NumberOfUpdates = i4.ushort1;
+                i4.byte3 = InData[18];
+                i4.byte4 = InData[19];
+                m_uiChannel0NumberOfUpdates = i4.uint1;
 
                 i4.SetToDefault();
                 i4.byte1 = InData[20];
@@ -751,9 +751,9 @@ namespace GalteTia.Device.Interface.Devices
                 i4.SetToDefault();
                 i4.byte1 = InData[24];
                 i4.byte2 = InData[25];
-                i4.byte1 = InData[26];
-                i4.byte2 = InData[27];
-                m_uiChannel0NumberOfUpdatesBucketCharge = i4.ushort1;
+                i4.byte3 = InData[26];
+                i4.byte4 = InData[27];
+                m_uiChannel0NumberOfUpdatesBucketCharge = i4.uint1;
 
                 i4.SetToDefault();
                 i4.byte1 = InData[28];
@@ -764,14 +764,14 @@ namespace GalteTia.Device.Interface.Devices
                 i4.byte6 = InData[33];
                 i4.byte7 = InData[34];
                 i4.byte8 = InData[35];
-                m_lChannel1TotalMeasurement = i4.int1;
-                m_lChannel1TotalMeasurementCorrected = i4.int1;
+                m_lChannel1TotalMeasurement = i4.long1;
+                m_lChannel1TotalMeasurementCorrected = i4.long1;
 
                 i4.SetToDefault();
                 i4.byte1 = InData[36];
                 i4.byte2 = InData[37];
-                i4.byte1 = InData[38];
-                i4.byte2 = InData[39];
+                i4.byte3 = InData[38];
+                i4.byte4 = InData[39];
                 m_uiChannel1NumberOfUpdates = i4.uint1;
 
                 i4.SetToDefault();
@@ -784,8 +784,8 @@ namespace GalteTia.Device.Interface.Devices
                 i4.SetToDefault();
                 i4.byte1 = InData[44];
                 i4.byte2 = InData[45];
-                i4.byte1 = InData[46];
-                i4.byte2 = InData[47];
+                i4.byte3 = InData[46];
+                i4.byte4 = InData[47];
                 m_uiChannel1NumberOfUpdatesBucketCharge = i4.uint1;
 
                 i4.SetToDefault();
@@ -821,14 +821,14 @@ namespace GalteTia.Device.Interface.Devices
                 i4.byte1 = InData[68];
                 i4.byte2 = InData[69];
                 i4.byte3 = InData[70];
-                i4.byte3 = InData[71];
+                i4.byte4 = InData[71];
                 m_iChannel0_TimedMeasurement = i4.int1;
 
                 i4.SetToDefault();
                 i4.byte1 = InData[72];
                 i4.byte2 = InData[73];
                 i4.byte3 = InData[74];
-                i4.byte3 = InData[75];
+                i4.byte4 = InData[75];
                 m_iChannel1_TimedMeasurement = i4.int1;
             }
 
@@ -998,15 +998,15 @@ namespace GalteTia.Device.Interface.Devices
                 convert.byte6 = InData[13];
                 convert.byte7 = InData[14];
                 convert.byte8 = InData[15];
-                m_lChannel0TotalMeasurement = convert.int1;
-                m_lChannel0TotalMeasurementCorrected = convert.int1;
+                m_lChannel0TotalMeasurement = convert.long1;
+                m_lChannel0TotalMeasurementCorrected = convert.long1;
 
                 convert.SetToDefault();
                 convert.byte1 = InData[16];
                 convert.byte2 = InData[17];
-                convert.byte1 = InData[18];
-                convert.byte2 = InData[19];
-                m_uiChannel0NumberOfUpdates = convert.ushort1;
+                convert.byte3 = InData[18];
+                convert.byte4 = InData[19];
+                m_uiChannel0NumberOfUpdates = convert.uint1;
 
                 convert.SetToDefault();
                 convert.byte1 = InData[20];
@@ -1018,9 +1018,9 @@ namespace GalteTia.Device.Interface.Devices
                 convert.SetToDefault();
                 convert.byte1 = InData[24];
                 convert.byte2 = InData[25];
-                convert.byte1 = InData[26];
-                convert.byte2 = InData[27];
-                m_uiChannel0NumberOfUpdatesBucketCharge = convert.ushort1;
+                convert.byte3 = InData[26];
+                convert.byte4 = InData[27];
+                m_uiChannel0NumberOfUpdatesBucketCharge = convert.uint1;
 
                 convert.SetToDefault();
                 convert.byte1 = InData[28];
@@ -1031,14 +1031,14 @@ namespace GalteTia.Device.Interface.Devices
                 convert.byte6 = InData[33];
                 convert.byte7 = InData[34];
                 convert.byte8 = InData[35];
-                m_lChannel1TotalMeasurement = convert.int1;
-                m_lChannel1TotalMeasurementCorrected = convert.int1;
+                m_lChannel1TotalMeasurement = convert.long1;
+                m_lChannel1TotalMeasurementCorrected = convert.long1;
 
                 convert.SetToDefault();
                 convert.byte1 = InData[36];
                 convert.byte2 = InData[37];
-                convert.byte1 = InData[38];
-                convert.byte2 = InData[39];
+                convert.byte3 = InData[38];
+                convert.byte4 = InData[39];
                 m_uiChannel1NumberOfUpdates = convert.uint1;
 
                 convert.SetToDefault();
@@ -1051,8 +1051,8 @@ namespace GalteTia.Device.Interface.Devices
                 convert.SetToDefault();
                 convert.byte1 = InData[44];
                 convert.byte2 = InData[45];
-                convert.byte1 = InData[46];
-                convert.byte2 = InData[47];
+                convert.byte3 = InData[46];
+                convert.byte4 = InData[47];
                 m_uiChannel1NumberOfUpdatesBucketCharge = convert.uint1;
 
                 convert.SetToDefault();

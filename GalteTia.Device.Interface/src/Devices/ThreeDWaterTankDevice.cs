@@ -1957,9 +1957,7 @@ namespace GalteTia.Device.Interface.Devices
                         bytes[19 + (i * 16)] = m_bc.byte8;
                     }
 
-                    // The length given is the array's upper bound, which is one less than
-                    // bytes.Length.
-                    pkt = BuildPacket((UInt16)bytes.GetUpperBound(0), 0, (byte)DeviceInfo.ID, 0, cmdUploadProfile, bytes);
+                    pkt = BuildPacket((UInt16)bytes.Length, 0, (byte)DeviceInfo.ID, 0, cmdUploadProfile, bytes);
                     BEGIN_TIMING();
 
                     arrRet = SendReceive(pkt, ref iBytesReceived);
