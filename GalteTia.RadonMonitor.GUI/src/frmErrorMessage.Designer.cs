@@ -47,6 +47,12 @@ namespace GalteTia.RadonMonitor.GUI
             this.m_txtError.TabIndex = 1;
             this.m_txtError.Text = "";
             // 
+            // m_btnSave
+            // 
+            this.m_btnSave.Name = "m_btnSave";
+            this.m_btnSave.Text = "Save";
+            this.m_btnSave.Click += new System.EventHandler(this.m_btnSave_Click);
+            // 
             // radMenuSeparatorItem1
             // 
             this.radMenuSeparatorItem1.Class = "";
